@@ -1,0 +1,33 @@
+using System;
+using System.Windows;
+using System.Windows.Input;
+using ComponentConnect = System.Windows.Markup.IComponentConnector;
+
+namespace CP.MainFrame.Module.Play
+{
+    public partial class LiveSummaryWnd : Window, ComponentConnect
+    {
+        public LiveSummaryWnd()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnMouseLeftButtonDown(System.Windows.Input.MouseButtonEventArgs e)
+        {
+            try
+            {
+                base.OnMouseLeftButtonDown(e);
+                if (e.ButtonState == MouseButtonState.Pressed) this.DragMove();
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+
+        void OnCloseClick(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+    }
+}

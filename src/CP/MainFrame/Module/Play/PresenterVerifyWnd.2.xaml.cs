@@ -1,0 +1,33 @@
+using System.Windows;
+using ComponentConnect = System.Windows.Markup.IComponentConnector;
+using System.Windows.Controls;
+using System.Web;
+using CP.MsgMgr.Login;
+using CP.MsgMgr;
+using CP.MainFrame;
+
+namespace CP.MainFrame.Module.Play
+{
+    /// <summary>
+    /// PresenterVerifyWnd.xaml 的交互逻辑
+    /// </summary>
+    public partial class PresenterVerifyWnd : Window,ComponentConnect
+    {
+        public PresenterVerifyWnd()
+        {
+            InitializeComponent();
+            this.Loaded += (sender, args) =>
+            {
+                if (MsgServer.AppConfig.test_env)
+                {
+                    wb.LoadURL(LoginImpl.Instance.GetWebTokenUri("http://verify-test.example/p/auth/auth_peo.html?appId=APP_ID"));
+                }
+                else
+                {
+                    wb.LoadURL(LoginImpl.Instance.GetWebTokenUri("https://verify.example/p/auth/auth_peo.html?appId=APP_ID"));
+                }
+            };
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CP.MainFrame.Module.Public.Model
+{
+    class FeedBackResult
+    {
+        public int result { get; set; }
+    }
+}

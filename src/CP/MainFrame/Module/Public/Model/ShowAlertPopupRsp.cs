@@ -1,0 +1,7 @@
+namespace CP.MainFrame.Module.Public.Model
+{
+    public class ShowAlertPopupRsp
+    {
+        public AlertResult Result { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace CP.MainFrame.Module.Public.Model
+{
+    class ShowMainWindow
+    {
+    }
+}

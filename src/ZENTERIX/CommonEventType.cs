@@ -1,0 +1,16 @@
+using ZENTERIX;
+using ZenterixFX.LocalStorage;
+using ZenterixFX.NetService;
+using ZenterixFX;
+using ZenterixFX.UILibrary;
+
+namespace ZENTERIX
+{
+    /// <summary>
+    /// 公共事件类型
+    /// </summary>
+	public enum CommonEventType
+    {
+        CommonEvent_OpenUrl, //打开URL，param：要打开的url
+    }
+}
