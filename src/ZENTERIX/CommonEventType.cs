@@ -1,7 +1,6 @@
 using ZENTERIX;
 using ZenterixFX.LocalStorage;
 using ZenterixFX.NetService;
-using ZenterixFX;
 using ZenterixFX.UILibrary;
 
 namespace ZENTERIX

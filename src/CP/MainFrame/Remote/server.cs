@@ -6,7 +6,7 @@
 
 using Wup.Jce;
 using ZenterixFX.NetService.Net;
-using ZenterixFX.Log.Logging;
+using ZenterixFX.Log;
 
 using System;
 using System.Threading.Tasks;

@@ -9,7 +9,6 @@ using CP.MainFrame.Taf;
 using CP.MainFrame.Utility;
 using CP.MsgMgr;
 using CP.MsgMgr.Utility;
-using ZenterixFX;
 using ZenterixFX.Dispatcher;
 using ZenterixFX.LoginProxy;
 using ZenterixFX.Report;

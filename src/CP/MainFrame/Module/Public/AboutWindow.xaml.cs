@@ -1,4 +1,4 @@
-using ZenterixFX.Log.Logging;
+using ZenterixFX.Log;
 using ZenterixFX.UILibrary.Wnd;
 
 using System.Diagnostics;

@@ -5,7 +5,6 @@ using System.Web;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ZenterixFX;
 using ZenterixFX.Dispatcher;
 using ZenterixFX.Log;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using ZenterixFX;
 using ZenterixFX.Dispatcher;
 using ZenterixFX.UILibrary.Wnd;
 using CP.MainFrame.Module.Public.Settings;

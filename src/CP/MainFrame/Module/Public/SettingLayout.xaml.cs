@@ -7,7 +7,6 @@ using System.Windows.Navigation;
 using CP.MainFrame.Module.Public.ViewModel;
 using CP.MainFrame.Utility;
 using CP.MsgMgr.Login;
-using ZenterixFX;
 
 namespace CP.MainFrame.Module.Public
 {

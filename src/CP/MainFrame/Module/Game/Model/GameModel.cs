@@ -8,8 +8,6 @@
  */
 using System.Collections.Generic;
 
-using ZenterixFX;
-using ZenterixFX.Api;
 
 using ZENTERIX;
 

@@ -1,4 +1,3 @@
-using ZenterixFX;
 using ZenterixFX.UILibrary.Helper;
 using System.Collections.ObjectModel;
 

@@ -14,7 +14,7 @@ using CP.MsgMgr.Model;
 using CP.MsgMgr.Utility;
 using ZENTERIX;
 using ZenterixFX.Dispatcher;
-using ZenterixFX.Log.Logging;
+using ZenterixFX.Log;
 using ZenterixFX.NetService.Net;
 using ZenterixFX.Report;
 using ZenterixFX.UILibrary.Helper;

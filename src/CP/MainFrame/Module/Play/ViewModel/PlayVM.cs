@@ -1,8 +1,4 @@
-using ZenterixFX;
-using ZenterixFX.API;
 using ZenterixFX.Dispatcher;
-using ZenterixFX.Json;
-using ZenterixFX.Local;
 using ZenterixFX.Log;
 using ZenterixFX.NetService;
 using ZenterixFX.NetService.Net;

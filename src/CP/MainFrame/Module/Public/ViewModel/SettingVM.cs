@@ -5,7 +5,6 @@ using CP.MainFrame.Module.Public.Settings;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
-using ZenterixFX;
 using ZenterixFX.Kit;
 using ZenterixFX.Log;
 using ZenterixFX.Tool;
