@@ -1,8 +1,4 @@
 using ZENTERIX;
-using ZenterixFX.LocalStorage;
-using ZenterixFX.NetService;
-using ZenterixFX;
-using ZenterixFX.UILibrary;
 
 namespace ZENTERIX
 {

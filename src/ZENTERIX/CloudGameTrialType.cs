@@ -1,0 +1,8 @@
+namespace ZENTERIX
+{
+    // 试玩类型
+    public enum CloudGameTrialType
+    {
+        None = 0,                                 // 非试玩
+    }
+}
