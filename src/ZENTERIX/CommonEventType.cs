@@ -1,7 +1,4 @@
 using ZENTERIX;
-using ZenterixFX.LocalStorage;
-using ZenterixFX.NetService;
-using ZenterixFX.UILibrary;
 
 namespace ZENTERIX
 {
