@@ -13,7 +13,7 @@ namespace CP.MsgMgr
     /// </summary>
     public class AppConfigInfo
     {
-        public string server_host = "127.0.0.1";
+        public string server_host = "";
         public int server_port = 0;
         public bool use_new_gateway;
         public bool test_env;

@@ -113,7 +113,7 @@ namespace CP.MainFrame.Module.Game
                         // ignored
                     }
                 }
-            });
+            }) { IsBackground = true };
             cmdQueueTask.Start();
         }
 
@@ -209,20 +209,20 @@ namespace CP.MainFrame.Module.Game
                 {
                     if (cgPack.sCommand != "control")
                     {
-                        Action<ZENTERIX.CloudGamePacket> rspAct = null;
+                        Action<ZENTERIX.CloudGamePacket> cmdRspAct = null;
                         // The handler is taken out under the lock but called outside it, so the
                         // lock is not held while the handler runs.
                         lock (_dictCmdLock)
                         {
                             if (_reqCmdDict.ContainsKey(cgPack.sCommand))
                             {
-                                rspAct = _reqCmdDict[cgPack.sCommand];
+                                cmdRspAct = _reqCmdDict[cgPack.sCommand];
                                 _reqCmdDict.Remove(cgPack.sCommand);
                             }
                         }
-                        if (rspAct != null)
+                        if (cmdRspAct != null)
                         {
-                            rspAct(cgPack);
+                            cmdRspAct(cgPack);
                         }
                         return;
                     }

@@ -165,6 +165,9 @@ namespace CP.MainFrame.Module.Game
                     _signalHeartTimer.Dispose();
                 }
 
+                tsInfoTimer?.Dispose();
+                tsReportTimer?.Dispose();
+
                 MsgServer.Instance.UnRegisterPush(1032001, _onCloudGameEventNotify);
                 MsgServer.Instance.UnRegisterPush(1032002, _onCloudGameQueueNotice);
 

@@ -11,7 +11,7 @@ using ZENTERIX;
 
 using System.Collections.Generic;
 using ZenterixFX.Dispatcher;
-using ZenterixFX.NetService;
+using Net = ZenterixFX.NetService.Net;
 
 namespace CP.MainFrame.Module.Hall
 {

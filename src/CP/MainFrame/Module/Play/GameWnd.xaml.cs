@@ -23,7 +23,7 @@ namespace CP.MainFrame.Module.Play
             // Closing -> 可以取消掉关闭的过程！
             this.Closing += (s, args) =>
             {
-                args.Cancel = false;
+                if (args.Cancel) return;
                 this.Owner?.Activate();
                 _tw?.Close();
             };

@@ -1,9 +1,6 @@
 using ZenterixFX.Log;
-using CP.MainFrame.Base;
-using CP.MainFrame.Constant;
 using CP.MainFrame.Module.My.ViewModel;
 using CP.MainFrame.Module.Play.ViewModel;
-using CP.MainFrame.Module.Play.Widget;
 using CP.MainFrame.Module.Public.Control;
 using CP.MainFrame.Module.Public.Model;
 using CP.MainFrame.Module.Public.ViewModel;

@@ -11,9 +11,7 @@ using System.Collections.Generic;
 
 using ZENTERIX;
 
-using CP.Tars;
 using CP.MainFrame.Module.Game.Control;
-using CP.Taf;
 
 namespace CP.MainFrame.Module.Game.Model
 {

@@ -11,8 +11,6 @@ using CP.MainFrame.Module.Game.Interface;
 using CP.MainFrame.Module.Game.Model;
 using CP.MainFrame.Module.Public.Model;
 using CP.MainFrame.Module.Public.Settings;
-using CP.MainFrame.Module.Public.View;
-using CP.MainFrame.Module.Search.View;
 using CP.MainFrame.Module.Public.ViewModel;
 using CP.MainFrame.Remote;
 using CP.MainFrame.Utility;

@@ -1,12 +1,7 @@
 using CP.MainFrame.Module.Game;
-using CP.MainFrame.Module.Game.BussinessLogic;
 using CP.MainFrame.Module.Game.Model;
 using CP.MainFrame.Module.Hall.ViewModel;
-using CP.MainFrame.Module.Hud;
-using CP.MainFrame.Module.Hud.Model;
 using CP.MainFrame.Module.Public.Model;
-using CP.MainFrame.Module.Settings;
-using CP.MainFrame.Module.Settings.ViewModel;
 using CP.MsgMgr.Model;
 using ZenterixFX.Dispatcher;
 using ZenterixFX.UILibrary.Helper;

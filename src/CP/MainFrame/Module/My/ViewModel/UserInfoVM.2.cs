@@ -6,7 +6,6 @@
  * succeeded and its context matches the uid given by that login event. The first reply sends the
  * login report after a five-second timer, and later replies send it at once.
  */
-using CP.IPC.Model;
 using CP.MainFrame.Module.Public.Model;
 using CP.MsgMgr;
 using CP.MsgMgr.Login;

@@ -35,7 +35,6 @@ using CP.MainFrame.Remote;
 using CP.MainFrame.Taf;
 using CP.MainFrame.Utility;
 using CP.MsgMgr;
-using CP.MsgMgr.MessageHandler.MsgProxy;
 using CP.MsgMgr.Utility;
 using ZENTERIX;
 using JceSerialize = CP.IPC.JceSerialize;
@@ -206,7 +205,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
 
         private IntPtr host_ = IntPtr.Zero;
 
-        private ConcurrentDictionary<int, Joystick> joysticks_ = new ConcurrentDictionary<int, Joystick>();
+        private ConcurrentDictionary<int, Game.Control.Joystick> joysticks_ = new ConcurrentDictionary<int, Game.Control.Joystick>();
 
         private uint left_;
 
@@ -1251,7 +1250,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
         {
             try
             {
-                SendProcessMessage(JceSerialize.ToBytes(new ProtocolPacket { cmd = (int)id, streamPacket = body }));
+                SendProcessMessage(JceSerialize.ToBytes(new CP.IPC.Protocol.ProtocolPacket { cmd = (int)id, streamPacket = body }));
             }
             catch (Exception ex)
             {
@@ -1274,7 +1273,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
         {
             try
             {
-                var pp = JceSerialize.FromBytes<ProtocolPacket>(e.Data);
+                var pp = JceSerialize.FromBytes<CP.IPC.Protocol.ProtocolPacket>(e.Data);
                 if (pp == null)
                 {
                     Logging.Impl.Error("protocol packet is invalid.");
@@ -2442,7 +2441,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                 }
 
                 Logging.Impl.Info($"start game pad plugin:{jta.InstanceID}");
-                var jt = new Joystick(jta.InstanceID, jta.Axes, jta.Balls, jta.Hats, jta.Buttons);
+                var jt = new Game.Control.Joystick(jta.InstanceID, jta.Axes, jta.Balls, jta.Hats, jta.Buttons);
                 joysticks_[jta.InstanceID] = jt;
                 GetOp().SendProtocolPack(ProtocolId.PROTOCOL_GAMEPAD_PLUGIN, ProtocolId.PROTOCOL_GAMEPAD_PLUGIN_RES,
                     new GamePadPlugInReq { sn = jta.InstanceID }, bytes =>
