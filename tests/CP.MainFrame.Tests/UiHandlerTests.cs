@@ -9,6 +9,7 @@ using ZenterixFX.Dispatcher;
 
 namespace CP.MainFrame.Tests
 {
+    [Collection("backend")]
     public class UiHandlerTests
     {
         [Fact]
