@@ -1,0 +1,73 @@
+using System;
+using System.Threading.Tasks;
+using CP.MainFrame.Module.Game;
+using CP.MainFrame.Module.Game.Model;
+using CP.MainFrame.Remote;
+using CP.MainFrame.Utility;
+using CP.MsgMgr;
+using CP.MsgMgr.Login;
+using Xunit;
+using ZENTERIX;
+
+namespace CP.MainFrame.Tests
+{
+    [Collection("backend")]
+    public class GameSessionTests
+    {
+        private static Task<T> Await<T>(TaskCompletionSource<T> tcs) => tcs.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+        [Fact]
+        public async Task Channel_LogsIn_SaysHello_AndGetsTheStreamReadyPushAfterTheEncodeParams()
+        {
+            LoginImpl.Instance.Login("channel");
+            var tId = CenterInfo.Instance.UserId();
+            await cloudgameui.enterCloudGameQueueAsync(new EnterCloudGameQueueReq { tId = tId, sGameId = "cg.starfall" });
+            await cloudgameui.exitCloudGameQueueAsync(new ExitCloudGameQueueReq { tId = tId, sGameId = "cg.starfall" });
+            var room = (await cloudgameui.startCloudGameAsync(new StartCloudGameReq { tId = tId, sGameId = "cg.starfall", iSignalProtocol = 1 })).rsp;
+            var channel = new Channel();
+            try
+            {
+                var connected = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                var login = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                var hello = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
+                var codec = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
+                var ready = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                channel.ConnectedEvent += () => connected.TrySetResult(true);
+                channel.AddProtocolPush(ProtocolId.PROTOCOL_NOTIFY_AVREADY, bytes => ready.TrySetResult(true));
+
+                channel.Connect($"ws://{room.sServerIP}:{room.iServerPort}");
+                await Await(connected);
+                channel.SendCommand("userlogin", "", new UserLogin { sRoomId = room.sRoomId }, "userlogin", p => login.TrySetResult(true));
+                await Await(login);
+                channel.SendProtocolPack(ProtocolId.PROTOCOL_COMMAND_REQUEST, ProtocolId.PROTOCOL_COMMAND_REQUEST_RES,
+                    new ClientHelloRequest { Content = 666 }, bytes => hello.TrySetResult(JceSerialize.FromBytes<ClientHelloRequest>(bytes).Content));
+                Assert.Equal(666, await Await(hello));
+                channel.SendProtocolPack(ProtocolId.PROTOCOL_ENCODE_PARAMS, ProtocolId.PROTOCOL_ENCODE_PARAMS_RES,
+                    StreamEncodeHelper.CreateAVCodec(), bytes => codec.TrySetResult(JceSerialize.FromBytes<ChangeAvCodeRes>(bytes).rs));
+
+                Assert.Equal(0, await Await(codec));
+                Assert.True(await Await(ready));
+            }
+            finally
+            {
+                channel.Disconnect();
+                await cloudgameui.stopCloudGameAsync(new StopCloudGameReq { tId = tId, sRoomId = room.sRoomId });
+            }
+        }
+
+        [Fact]
+        public void CreateAVCodec_TakesTheGopFlagFromTheDynamicConfig()
+        {
+            Assert.Equal(int.MaxValue, StreamEncodeHelper.CreateAVCodec().video_gop);
+        }
+
+        [Fact]
+        public void StateMachine_RefusesAForbiddenSwitch()
+        {
+            var sm = new StateMachine();
+            Assert.False(sm.SwitchState(GameState.Connecting));
+            Assert.True(sm.SwitchState(GameState.Queueing));
+            Assert.True(sm.IsCurrentState(GameState.Queueing));
+        }
+    }
+}
