@@ -218,7 +218,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                             bool bRet = await _initCurInfo(result.info);
                             if (bRet)
                             {
-                                result.cb?.Invoke(new object());
+                                DispatcherHelper.InvokeOnUIAsync(() => result.cb?.Invoke(new object()));
                             }
                             else
                             {
