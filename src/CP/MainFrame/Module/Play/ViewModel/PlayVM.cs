@@ -1462,6 +1462,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                             GameLifespanEvent.GetErrorCode(2160, 2),
                             tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "pull stream timeout!");
                         _op.Stop(StopReason.PullStreamTimeout, true);
+                        _bManualClose = true;
                         _gameWnd?.Close();
                         _freeKickTipTimer?.Stop();
                         _kickTimer?.Stop();
@@ -1767,6 +1768,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                     : $"live.example/{result.rsp.iRoomId}";
                 _changeLiveInfoREQ();
                 _onBeginLiveSuccess();
+                MsgServer.Instance.UnRegisterPush(1400, _onMessageNotice);
                 MsgServer.Instance.RegisterPush(1400, _onMessageNotice);
                 NetService.Instance.WsRegister(pid);
                 InsertSystemMsg(new SystemMsgItem { sContent = "开播成功! 大批观众即将到达围观" });
