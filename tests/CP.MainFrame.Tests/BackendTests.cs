@@ -62,6 +62,9 @@ namespace CP.MainFrame.Tests
             Assert.True(listening.Wait(TimeSpan.FromSeconds(20)), "CloudGameServer did not start");
         }
 
+        /// <summary>A console line for the server (Backend.Help), e.g. a push to a user.</summary>
+        public void Command(string line) => _server.StandardInput.WriteLine(line);
+
         public void Stop()
         {
             _server.Kill();
