@@ -15,7 +15,6 @@ namespace CP.MainFrame.Module.Public
         public ToastBuilder()
         {
             _toastWnd = new Toast();
-            _toastWnd.DataContext = _vm;
         }
 
         public ToastBuilder Content(string content)
@@ -40,6 +39,7 @@ namespace CP.MainFrame.Module.Public
 
         public void Show()
         {
+            _toastWnd.DataContext = _vm;
             _toastWnd.Show();
         }
 
