@@ -108,7 +108,7 @@ namespace CP.MainFrame.Module.Public.Settings
             foreach(var item in SearchHistory)
             {
                 snapshot += item.Key;
-                snapshot += item.Value?.ToString();
+                snapshot += item.Value?.CreateTime.ToString();
             }
             Logging.Impl.Debug("snapshot==>" + snapshot);
             return snapshot;

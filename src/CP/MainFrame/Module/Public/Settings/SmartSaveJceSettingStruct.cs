@@ -26,6 +26,7 @@ namespace CP.MainFrame.Module.Public.Settings
                 if (OnSmartSave())
                 {
                     base.Save();
+                    _settingsSnapshot = TakeSnapshot();
                 }
             }
         }
