@@ -5,11 +5,9 @@ using CP.MainFrame.Module.Public.ViewModel;
 using CP.MsgMgr.Login;
 using Xunit;
 
-// The client's singletons (sign-in, settings files, the backend link) are per process: tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace CP.MainFrame.Tests
 {
+    [Collection("backend")]
     public class SettingsTests
     {
         /// <summary>A new instance reads the settings file again, as on the next start.</summary>
