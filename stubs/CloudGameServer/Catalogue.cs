@@ -32,7 +32,6 @@ namespace CloudGameServer
     {
         public int page_size = 3;
         public long default_play_time = 7200;
-        public long sign_bonus = 1800;
         public List<GameData> games = new();
         public List<BannerData> banners = new();
         public List<string> hot = new();

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CloudGame;
 using Microsoft.AspNetCore.Http;
+using Wup;
 using Wup.Jce;
 using ZENTERIX;
 
@@ -54,16 +55,7 @@ namespace CloudGameServer
 
         private static T Jce<T>(System.Collections.Generic.List<byte> b) where T : JceStruct, new() => Jce<T>(b?.ToArray());
 
-        private static T Jce<T>(byte[] b) where T : JceStruct, new()
-        {
-            try
-            {
-                var s = new T();
-                s.ReadFrom(new JceInputStream(b ?? new byte[0]));
-                return s;
-            }
-            catch (Exception) { return null; }
-        }
+        private static T Jce<T>(byte[] b) where T : JceStruct, new() => WupHelper.ByteToResp<T>(b ?? new byte[0]);
 
         private static byte[] Bytes(JceStruct s)
         {

@@ -1,18 +1,15 @@
-using System;
 using Wup.Jce;
 
 namespace CP.MainFrame.Utility
 {
     /// <summary>
-    /// Jce结构与字节互转
+    /// Jce结构与字节互转 (与管道所用的 CP.IPC.JceSerialize 相同)
     /// </summary>
     internal static class JceSerialize
     {
         public static byte[] ToBytes(JceStruct st)
         {
-            var os = new JceOutputStream();
-            st.WriteTo(os);
-            return os.ToByteArray();
+            return CP.IPC.JceSerialize.ToBytes(st);
         }
 
         /// <summary>
@@ -20,20 +17,7 @@ namespace CP.MainFrame.Utility
         /// </summary>
         public static T FromBytes<T>(byte[] bytes) where T : JceStruct, new()
         {
-            if (bytes == null)
-            {
-                return null;
-            }
-            try
-            {
-                var st = new T();
-                st.ReadFrom(new JceInputStream(bytes));
-                return st;
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return CP.IPC.JceSerialize.FromBytes<T>(bytes);
         }
     }
 }
