@@ -37,6 +37,7 @@ namespace CloudGameServer
     {
         public string Id, GameId;
         public long Uid, StreamSession, Played;
+        public int TrialOverSeconds;
         public UserId Tid;
         public DateTime Beat;
         public bool LimitPushed;
@@ -55,7 +56,7 @@ namespace CloudGameServer
 
     public partial class Backend
     {
-        private const int GrantSeconds = 120, QueueTimeout = 180, RoomTimeout = 60, LiveTimeout = 60, MaxPads = 4;
+        private const int GrantSeconds = 120, QueueTimeout = 180, RoomTimeout = 60, LiveTimeout = 60, MaxPads = 4, TrialGrace = 30;
 
         private readonly object _lock = new();
         private readonly Catalogue _cat;
@@ -236,7 +237,10 @@ namespace CloudGameServer
         private void PushLimit(User u, int status, long trial) =>
             Push(u.Uid, 1032004, new CloudGameTimeLimitNotice { iLimitStatus = status, lAvailableTime = u.PlayTime, lTrialTime = trial });
 
-        /// <summary>Once a second: running rooms spend play time (and trial time), silent queue entries, grants, rooms and lives end.</summary>
+        /// <summary>
+        /// Once a second: running rooms spend play time (and trial time), silent queue entries, grants, rooms and lives end.
+        /// The client's own countdown ends a trial; its room stops only if the client has not stopped it after a grace.
+        /// </summary>
         private void Tick()
         {
             var now = DateTime.Now;
@@ -249,11 +253,17 @@ namespace CloudGameServer
                 }
                 var u = U(r.Uid);
                 var g = _cat.Game(r.GameId);
+                if (g.trial != 0 && TrialLeft(u, g) <= 0)
+                {
+                    if (++r.TrialOverSeconds > TrialGrace)
+                        StopRoom(r, null, "试玩时间用尽");
+                    continue;
+                }
                 r.Played++;
                 u.PlayTime = Math.Max(0, u.PlayTime - 1);
-                long trial = g.trial != 0 ? u.Trial[g.id] = Math.Max(0, TrialLeft(u, g) - 1) : 0;
+                long trial = g.trial != 0 ? u.Trial[g.id] = TrialLeft(u, g) - 1 : 0;
                 long left = g.trial != 0 ? Math.Min(trial, u.PlayTime) : u.PlayTime;
-                if (left <= 0)
+                if (u.PlayTime <= 0)
                 {
                     PushLimit(u, 3, trial);
                     StopRoom(r, null, "时长用尽");

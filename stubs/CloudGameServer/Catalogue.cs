@@ -9,7 +9,8 @@ namespace CloudGameServer
 {
     public class GameData
     {
-        public string id = "", name = "", desc = "", evaluation = "", pic = "", trial_guide = "";
+        /// <summary>full: a trial game's full version, a non-trial game in full_versions that the hall doesn't list.</summary>
+        public string id = "", name = "", desc = "", evaluation = "", pic = "", trial_guide = "", full = "";
         public int type, trial, trial_seconds, mouse, rate;
         public double score;
         public List<string> labels = new(), corner = new(), previews = new(), tips = new();
@@ -33,6 +34,7 @@ namespace CloudGameServer
         public int page_size = 3;
         public long default_play_time = 7200;
         public List<GameData> games = new();
+        public List<GameData> full_versions = new();
         public List<BannerData> banners = new();
         public List<string> hot = new();
         public Dictionary<string, Dictionary<string, string>> dynamic = new();
@@ -52,7 +54,7 @@ namespace CloudGameServer
 
         public string Abs(string pic) => pic.StartsWith("/") ? ImgRoot + pic : pic;
 
-        public GameData Game(string id) => games.FirstOrDefault(g => g.id == id);
+        public GameData Game(string id) => games.Concat(full_versions).FirstOrDefault(g => g.id == id);
 
         public CloudGameBaseInfo Base(GameData g) => new CloudGameBaseInfo
         {

@@ -20,6 +20,9 @@ namespace CloudGameServer
         public readonly WebSocket Ws;
         private readonly SemaphoreSlim _send = new(1, 1);
 
+        /// <summary>Set once the stream-ready push (1005) went out on this connection.</summary>
+        public bool AvReady;
+
         public WsPeer(WebSocket ws) => Ws = ws;
 
         public async Task Send(byte[] data)
@@ -149,8 +152,11 @@ namespace CloudGameServer
                 case 1003:
                     var codec = Jce<CloudGameAVCodec>(body);
                     await Reply(1004, Bytes(new ChangeAvCodeRes { rs = codec == null ? 1 : 0, avcode_data = body.ToList() }));
-                    if (codec != null)
+                    if (codec != null && !peer.AvReady)
+                    {
+                        peer.AvReady = true;
                         await Notify(1005, new byte[0]);
+                    }
                     break;
                 case 1014:
                     await Reply(1015, Bytes(new ZENTERIX.CloudGameServer { serverIp = _opt.Host, env = Jce<ZENTERIX.CloudGameServer>(body)?.env ?? 0, version = Version }));

@@ -48,7 +48,9 @@ namespace CloudGameServer
                     var trial = new List<CloudGameDetailPageTrialGameInfo>();
                     if (g.trial != 0)
                         trial.Add(new CloudGameDetailPageTrialGameInfo { iRemainTime = (int)TrialLeft(U(q.tId.lUid), g), sTrialGuideAction = g.trial_guide });
-                    return (new GetCloudGameDetailPageRsp { tGameInfo = new CloudGameDetailInfo { tBaseInfo = _cat.Base(g) }, vTrialGameInfo = trial }, 0);
+                    // A trial game's detail names its full version, which the client starts from "开始游戏".
+                    var baseInfo = _cat.Base(_cat.Game(g.full) ?? g);
+                    return (new GetCloudGameDetailPageRsp { tGameInfo = new CloudGameDetailInfo { tBaseInfo = baseInfo }, vTrialGameInfo = trial }, 0);
                 }
                 case "getCloudGameTrialInfo":
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using CP.MainFrame.Module.Game;
 using CP.MainFrame.Module.Game.Model;
@@ -17,7 +18,7 @@ namespace CP.MainFrame.Tests
         private static Task<T> Await<T>(TaskCompletionSource<T> tcs) => tcs.Task.WaitAsync(TimeSpan.FromSeconds(10));
 
         [Fact]
-        public async Task Channel_LogsIn_SaysHello_AndGetsTheStreamReadyPushAfterTheEncodeParams()
+        public async Task Channel_LogsIn_SaysHello_AndGetsTheStreamReadyPushOnceAfterTheFirstEncodeParams()
         {
             LoginImpl.Instance.Login("channel");
             var tId = CenterInfo.Instance.UserId();
@@ -33,7 +34,8 @@ namespace CP.MainFrame.Tests
                 var codec = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
                 var ready = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
                 channel.ConnectedEvent += () => connected.TrySetResult(true);
-                channel.AddProtocolPush(ProtocolId.PROTOCOL_NOTIFY_AVREADY, bytes => ready.TrySetResult(true));
+                int readyCount = 0;
+                channel.AddProtocolPush(ProtocolId.PROTOCOL_NOTIFY_AVREADY, bytes => { Interlocked.Increment(ref readyCount); ready.TrySetResult(true); });
 
                 channel.Connect($"ws://{room.sServerIP}:{room.iServerPort}");
                 await Await(connected);
@@ -47,6 +49,17 @@ namespace CP.MainFrame.Tests
 
                 Assert.Equal(0, await Await(codec));
                 Assert.True(await Await(ready));
+
+                // A bitrate change sends the encode params again: no second AVREADY, which would restart the player.
+                var codec2 = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
+                var hello2 = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
+                channel.SendProtocolPack(ProtocolId.PROTOCOL_ENCODE_PARAMS, ProtocolId.PROTOCOL_ENCODE_PARAMS_RES,
+                    StreamEncodeHelper.CreateAVCodec(), bytes => codec2.TrySetResult(JceSerialize.FromBytes<ChangeAvCodeRes>(bytes).rs));
+                Assert.Equal(0, await Await(codec2));
+                channel.SendProtocolPack(ProtocolId.PROTOCOL_COMMAND_REQUEST, ProtocolId.PROTOCOL_COMMAND_REQUEST_RES,
+                    new ClientHelloRequest { Content = 667 }, bytes => hello2.TrySetResult(JceSerialize.FromBytes<ClientHelloRequest>(bytes).Content));
+                Assert.Equal(667, await Await(hello2));
+                Assert.Equal(1, readyCount);
             }
             finally
             {

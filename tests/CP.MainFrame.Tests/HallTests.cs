@@ -13,7 +13,7 @@ namespace CP.MainFrame.Tests
 {
     /// <summary>
     /// The hall's view models against stubs/CloudGameServer (catalogue.json: 4 banners, 8 games at 3 a page,
-    /// cg.neonracer a trial game of 1800 s). Without a UI thread, posted messages run on the poster's thread.
+    /// cg.neonracer a trial game of 1800 s, its full version cg.neonracer.full). Without a UI thread, posted messages run on the poster's thread.
     /// </summary>
     [Collection("backend")]
     public class HallTests
@@ -26,7 +26,7 @@ namespace CP.MainFrame.Tests
             BannerVM.Instance.ReqBannerList();
 
             Assert.True(SpinWait.SpinUntil(() => BannerVM.Instance.vBannerItems.Count > 0, 10000));
-            Assert.Equal(new[] { "cg.starfall", "cg.neonracer", "cg.farmtales" }, BannerVM.Instance.vBannerItems.Select(b => b.sGameId));
+            Assert.Equal(new[] { "cg.starfall", "cg.neonracer.full", "cg.farmtales" }, BannerVM.Instance.vBannerItems.Select(b => b.sGameId));
             Assert.EndsWith("/img/banner-starfall-bg", BannerVM.Instance.vBannerItems[0].sBgPic);
         }
 
@@ -61,7 +61,7 @@ namespace CP.MainFrame.Tests
         }
 
         [Fact]
-        public async Task InitCurInfo_ForATrialGame_TakesTheRemainingTimeFromTheDetailPage()
+        public async Task InitCurInfo_ForATrialGame_TakesTheRemainingTimeAndTheFullVersionFromTheDetailPage()
         {
             var vm = GameListVM.Instance;
             var done = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -74,7 +74,8 @@ namespace CP.MainFrame.Tests
 
             Assert.Equal(1800, vm.iRemainSec);
             Assert.Equal(1800, vm._currGameInfo.tTrialInfo.iTrialTime);
-            Assert.Equal("霓虹赛车", vm._currGameInfo.tTrialInfo.zGameInfo.tShowInfo.sGame);
+            var full = vm._currGameInfo.tTrialInfo.zGameInfo.tShowInfo;
+            Assert.Equal(("霓虹赛车", "cg.neonracer.full", 0), (full.sGame, full.sGameId, full.iTrialType));
         }
     }
 }
