@@ -82,5 +82,24 @@ namespace CP.MainFrame.Tests
             Assert.True(sm.SwitchState(GameState.Queueing));
             Assert.True(sm.IsCurrentState(GameState.Queueing));
         }
+
+        [Fact]
+        public void StateMachine_TwoSwitchesAtOnceNeverTakeAForbiddenStep()
+        {
+            // From Ready both Queueing and Starting are allowed, Queueing -> Starting is too, Starting -> Queueing is not:
+            // whichever switch runs first, the machine must end in Starting.
+            for (int i = 0; i < 1000; i++)
+            {
+                var sm = new StateMachine();
+                sm.SwitchState(GameState.Ready);
+                using var start = new Barrier(2);
+                var queueing = new Thread(() => { start.SignalAndWait(); sm.SwitchState(GameState.Queueing); });
+                queueing.Start();
+                start.SignalAndWait();
+                sm.SwitchState(GameState.Starting);
+                queueing.Join();
+                Assert.True(sm.IsCurrentState(GameState.Starting), $"run {i} ended in a forbidden Starting -> Queueing");
+            }
+        }
     }
 }

@@ -1,7 +1,8 @@
 /*
  * Sends and receives cloud game packets over one websocket. Send methods wrap payloads in
  * WSCommand objects and add them to a blocking queue. A thread started in the constructor takes
- * them in FIFO order, wraps each in a CloudGamePacket, serializes it and sends it. Incoming bytes
+ * them in FIFO order, wraps each in a CloudGamePacket, serializes it and sends it, until Disconnect
+ * closes the queue at the game's end. Incoming bytes
  * are decoded and routed first to command push handlers by command name. Otherwise, non-"control"
  * packets go to one-shot handlers keyed by reply command, and "control" packets are unpacked into
  * a ProtocolPacket. That ProtocolPacket goes to protocol push handlers by id, or to one-shot
@@ -84,13 +85,13 @@ namespace CP.MainFrame.Module.Game
             _ws.ConnectFailedEvent += _onWSConnectFailedEvent;
             var cmdQueueTask = new Thread(() =>
             {
-                while (true)
+                while (!_cmd_queue.IsCompleted)
                 {
                     try
                     {
                         WSCommand wscmd;
-                        // A timeout of -1 makes TryTake block until an item arrives, so the loop
-                        // waits rather than spinning.
+                        // A timeout of -1 makes TryTake block until an item arrives or the queue
+                        // is closed, so the loop waits rather than spinning.
                         if (_cmd_queue.TryTake(out wscmd, -1))
                         {
                             if (wscmd == null) continue;
@@ -406,9 +407,13 @@ namespace CP.MainFrame.Module.Game
             _ws.Connect(uri);
         }
 
+        /// <summary>
+        /// Ends the channel: the sender thread stops, and later sends are dropped.
+        /// </summary>
         internal void Disconnect()
         {
             _ws.Close();
+            _cmd_queue.CompleteAdding();
         }
 
         internal bool IsConnected()

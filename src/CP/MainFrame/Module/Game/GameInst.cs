@@ -167,6 +167,7 @@ namespace CP.MainFrame.Module.Game
 
                 tsInfoTimer?.Dispose();
                 tsReportTimer?.Dispose();
+                vTsStringList.CompleteAdding();
 
                 MsgServer.Instance.UnRegisterPush(1032001, _onCloudGameEventNotify);
                 MsgServer.Instance.UnRegisterPush(1032002, _onCloudGameQueueNotice);
@@ -1138,6 +1139,7 @@ namespace CP.MainFrame.Module.Game
                 case (int)GameQueueState.Normal:
                 {
                     _queueVm.CloseQueueCard();
+                    GameStatics.QueueEndTime = DateTime.Now.Ticks;
                     Start(rsp.sQueueSessionId);
 
                     long lCost = (GameStatics.QueueEndTime - GameStatics.LaunchTime) / TimeSpan.TicksPerMillisecond;
@@ -1496,7 +1498,7 @@ namespace CP.MainFrame.Module.Game
         {
             try
             {
-                while (true)
+                while (!vTsStringList.IsCompleted)
                 {
 
                     if (vTsStringList.TryTake(out var tsString, Timeout.Infinite))

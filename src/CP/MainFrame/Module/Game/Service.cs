@@ -152,7 +152,7 @@ namespace CP.MainFrame.Module.Game
                 }
                 ).OnOk(()=>
                 {
-                    My.ViewModel.QRCodeHelper.Raw.Owner(Application.Current.MainWindow).Title("游戏时长用尽, 已退出游戏").Show();
+                    My.ViewModel.QRCodeHelper.Raw.Owner(Application.Current.MainWindow).Show();
                 }).Show();
                 return;
             }

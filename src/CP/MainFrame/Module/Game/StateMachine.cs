@@ -56,17 +56,16 @@ namespace CP.MainFrame.Module.Game
 
         public bool SwitchState(GameState newState)
         {
-            if(!_canSwitchStateTo(newState))
-            {
-                lock (_stateLock)
-                {
-                    Logging.Impl.Error($"[{_sGameName}] Switch from [{_state}] to [{newState}] NOT Allowed!");
-                }
-                return false;
-            }
-
+            // The check and the write are under one lock, so two callers cannot both pass the
+            // check against the same state.
             lock (_stateLock)
             {
+                if(!_canSwitchStateTo(newState))
+                {
+                    Logging.Impl.Error($"[{_sGameName}] Switch from [{_state}] to [{newState}] NOT Allowed!");
+                    return false;
+                }
+
                 GameState lastState = _state;
                 _state = newState;
                 Logging.Impl.Info($"Switch [{_sGameName}] Game State from [{lastState}] to [{newState}].");
