@@ -97,8 +97,8 @@ namespace CP.MainFrame.Module.Public
 
                 string sDetail = ProblemDesc.Text.Length > 0 ? ProblemDesc.Text : "1";
                 sDetail += "&联系方式:" + QQNumber.Text;
-                // 将&符号替换
-                sDetail = sDetail.Replace("&", "%26");
+                // 对反馈内容做URL编码(&、#、+、%、=等)
+                sDetail = Uri.EscapeDataString(sDetail);
                 var ver = Assembly.GetEntryAssembly()?.GetName().Version.ToString();
 
                 param = $"fbType={sType}&fbDetails={sDetail}&uid={CenterInfo.Instance.UserId().lUid}" +
