@@ -137,6 +137,8 @@ namespace CP.MainFrame.Module.Public.Model
 
             _endPoint.Start();
 
+            // 管道断开后重启时, 释放上一个代理进程的句柄
+            _cefProxy?.Dispose();
             _cefProxy = new Process
             {
                 StartInfo = new ProcessStartInfo
