@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using ZenterixFX.Dispatcher;
+using ZenterixFX.Log;
 using ZenterixFX.UILibrary.Wnd;
 using CP.MainFrame.Module.Public.Settings;
 using CP.MainFrame.Module.Public.ViewModel;
@@ -59,8 +60,9 @@ namespace CP.MainFrame.Module.Public
                 SettingVM.Instance.SaveGameAccount(AccountText.Text.Trim(), Password.Password);
                 Close();
             }
-            catch (Exception)
-            { 
+            catch (Exception ex)
+            {
+                Logging.Impl.Exception("save game account failed exception==>" + ex.Message);
             }
         }
     }
