@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -47,6 +49,68 @@ namespace CP.MainFrame.Tests
 
             Assert.Equal("赛车", vm.HistoryGameLst[0].SearchKey);
             Assert.True(SpinWait.SpinUntil(() => vm.SearchGameLst.Any(g => g.sGameID == "cg.neonracer"), 10000));
+        }
+
+        [Fact]
+        public void Search_JumpsToTheResultPageWithTheNewSearchesResultState()
+        {
+            var vm = SearchVM.Instance;
+            var jumps = new BlockingCollection<(string key, bool hasResult)>();
+            UIDispatcher.Instance.Register(typeof(JumpToSearchPage).ToString(), o => jumps.Add((vm.HistoryGameLst[0].SearchKey, ((JumpToSearchPage)o).HasResult)));
+            bool HasResult(string key)
+            {
+                UIDispatcher.Instance.PostMessage(new SearchGame { sKey = key });
+                while (jumps.TryTake(out var jump, 10000))
+                    if (jump.key == key) return jump.hasResult;
+                throw new TimeoutException(key);
+            }
+
+            Assert.False(HasResult("没有这个游戏"));
+            Assert.True(SpinWait.SpinUntil(() => !vm.SearchGameLst.Any(), 10000));
+            Assert.True(HasResult("赛车"));
+        }
+
+        [Fact]
+        public void ClickSearchItem_ForAGameTheBackendDoesNotKnow_ThrowsNothingOntoTheUiThread()
+        {
+            var ui = new UiContext();
+            var outer = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(ui);
+            try
+            {
+                SearchVM.Instance.ClickSearchItem.Execute(new SearchVM.GameInfo { sGameID = "cg.nosuchgame" });
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(outer);
+            }
+
+            Assert.True(ui.Done.Wait(10000));
+            Assert.Null(ui.Thrown);
+        }
+
+        /// <summary>
+        /// Stands for the UI thread's context: an async void method started on it counts itself in and out, and
+        /// posts here what it throws.
+        /// </summary>
+        private class UiContext : SynchronizationContext
+        {
+            private int _running;
+            public Exception Thrown;
+            public readonly ManualResetEventSlim Done = new ManualResetEventSlim();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                try { d(state); }
+                catch (Exception e) { Thrown = e; }
+            }
+
+            public override void OperationStarted() => Interlocked.Increment(ref _running);
+
+            public override void OperationCompleted()
+            {
+                if (Interlocked.Decrement(ref _running) == 0) Done.Set();
+            }
         }
 
         [Fact]

@@ -24,6 +24,7 @@ using ZenterixFX.UILibrary.Helper;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
@@ -218,8 +219,8 @@ namespace CP.MainFrame.Module.Hall.ViewModel
             {
                 // The command is created lazily on first get and reused after that. The code rate
                 // comes from a fresh base-info fetch rather than from the row's CodeRateType. Any
-                // exception from the fetch or the post falls into the empty catch, so the click
-                // then does nothing.
+                // exception from the fetch or the post falls into the catch, which logs it, so the
+                // click then does nothing.
                 return _clickTrialCommand ?? (_clickTrialCommand = new DelegateCommand(async (o) =>
                 {
                     try
@@ -253,8 +254,9 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                             }
                         });
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        Logging.Impl.Exception(ex.Message);
                     }
                 }));
             }
@@ -322,8 +324,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                             return;
                         }
                         // default(ReqMode) selects the enum's zero member as the request mode. A
-                        // null result or rsp throws on the next line, and the empty catch absorbs
-                        // it.
+                        // null result or rsp throws on the next line, and the catch logs it.
                         var result = await cloudgameui.getCloudGameDetailPage(
                             new GetCloudGameDetailPageReq()
                             {
@@ -354,8 +355,9 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                             }
                         });
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        Logging.Impl.Exception(ex.Message);
                     }
 
                 }));
@@ -511,7 +513,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
         {
             // The handler is keyed by SearchGame's full type name and is registered once, because
             // the constructor runs only through the Lazy instance.
-            UIDispatcher.Instance.Register(typeof(SearchGame).ToString(), obj =>
+            UIDispatcher.Instance.Register(typeof(SearchGame).ToString(), async obj =>
             {
                 try
                 {
@@ -526,11 +528,11 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                         AlertPopupHelper.Raw.Content("搜索词不能为空").Ok("确定").Show();
                         return;
                     }
-                    // GetHeat and _getSearchLst are async void, so each returns at its first await
-                    // and finishes later on its own. HasResult reads SearchGameLst as it is at the
-                    // moment the post below runs.
+                    // GetHeat is async void, so it returns at its first await and finishes later
+                    // on its own. The search is awaited, so HasResult reads SearchGameLst as this
+                    // search left it.
                     GetHeat();
-                    _getSearchLst(game.sKey);
+                    await _getSearchLst(game.sKey);
                     UIDispatcher.Instance.PostMessage(new JumpToSearchPage
                     {
                         HasResult = SearchGameLst.Any()
@@ -565,30 +567,37 @@ namespace CP.MainFrame.Module.Hall.ViewModel
 
         internal async void GetHeat()
         {
-            // A null result or null rsp is logged and leaves the previous HeatGameLst in place.
-            var result = await cloudgameui.getHotSearchCloudGame(new GetHotSearchCloudGameReq { tId = CenterInfo.Instance.UserId() });
-            if (result == null)
+            try
             {
-                Logging.Impl.Error("interface result is null!");
-                return;
-            }
-            if (result.rsp == null)
-            {
-                Logging.Impl.Error("response is null.");
-                return;
-            }
-            var list = result.rsp.vHotGame;
-            // iRank is captured by the Select lambda and incremented once per item as the new
-            // collection enumerates the query. Nulls are filtered out first, so ranks have no
-            // gaps. Example: hot list [A, null, B] gives A rank 1 and B rank 2.
-            int iRank = 1;
-            HeatGameLst = new ObservableCollection<GameInfo>(list.Where(item => { return item != null; })
-                .Select(item => new GameInfo()
+                // A null result or null rsp is logged and leaves the previous HeatGameLst in place.
+                var result = await cloudgameui.getHotSearchCloudGame(new GetHotSearchCloudGameReq { tId = CenterInfo.Instance.UserId() });
+                if (result == null)
                 {
-                    sGameName = item.sGameName,
-                    sGameID = item.sGamePackage,
-                    iRank = iRank++
-                }));
+                    Logging.Impl.Error("interface result is null!");
+                    return;
+                }
+                if (result.rsp == null)
+                {
+                    Logging.Impl.Error("response is null.");
+                    return;
+                }
+                var list = result.rsp.vHotGame;
+                // iRank is captured by the Select lambda and incremented once per item as the new
+                // collection enumerates the query. Nulls are filtered out first, so ranks have no
+                // gaps. Example: hot list [A, null, B] gives A rank 1 and B rank 2.
+                int iRank = 1;
+                HeatGameLst = new ObservableCollection<GameInfo>(list.Where(item => { return item != null; })
+                    .Select(item => new GameInfo()
+                    {
+                        sGameName = item.sGameName,
+                        sGameID = item.sGamePackage,
+                        iRank = iRank++
+                    }));
+            }
+            catch (Exception ex)
+            {
+                Logging.Impl.Exception(ex.Message);
+            }
         }
 
         internal void LoadSearchHistory()
@@ -605,48 +614,55 @@ namespace CP.MainFrame.Module.Hall.ViewModel
         /// </summary>
         private async void _showGameDetailPage(string sGameID)
         {
-            var gameInfo = await CloudGameBaseInfoHelper.getCloudGameBaseInfo(sGameID);
-            var info = gameInfo;
-            UIDispatcher.Instance.PostMessage(new InitCurInfo
+            try
             {
-                info = new Game.Model.GameInfo
+                var gameInfo = await CloudGameBaseInfoHelper.getCloudGameBaseInfo(sGameID);
+                var info = gameInfo;
+                UIDispatcher.Instance.PostMessage(new InitCurInfo
                 {
-                    eSourceFrom = SourceFrom.Search,
-                    tShowInfo = new GameShowInfo
+                    info = new Game.Model.GameInfo
                     {
-                        sUri = info.sWebPic,
-                        iMouseType = info.iMouseType,
-                        sDesc = info.sDesc,
-                        sGame = info.sGameName,
-                        sGameId = info.sGamePackage,
-                        iTrialType = info.iTrialType,
-                        iCodeRateType = info.iCodeRateType
-                    },
-                    sTestIp = ""
-                },
-                cb = (obj) =>
-                {
-                    UIDispatcher.Instance.PostMessage(new ShowGameDetail()
-                    {
-                        tGameInfo = new Game.Model.GameInfo
+                        eSourceFrom = SourceFrom.Search,
+                        tShowInfo = new GameShowInfo
                         {
-                            tShowInfo = new GameShowInfo
+                            sUri = info.sWebPic,
+                            iMouseType = info.iMouseType,
+                            sDesc = info.sDesc,
+                            sGame = info.sGameName,
+                            sGameId = info.sGamePackage,
+                            iTrialType = info.iTrialType,
+                            iCodeRateType = info.iCodeRateType
+                        },
+                        sTestIp = ""
+                    },
+                    cb = (obj) =>
+                    {
+                        UIDispatcher.Instance.PostMessage(new ShowGameDetail()
+                        {
+                            tGameInfo = new Game.Model.GameInfo
                             {
-                                sUri = info.sWebPic,
-                                iMouseType = info.iMouseType,
-                                sDesc = info.sDesc,
-                                sGame = info.sGameName,
-                                sGameId = info.sGamePackage,
-                                iTrialType = info.iTrialType,
-                                iCodeRateType = info.iCodeRateType
+                                tShowInfo = new GameShowInfo
+                                {
+                                    sUri = info.sWebPic,
+                                    iMouseType = info.iMouseType,
+                                    sDesc = info.sDesc,
+                                    sGame = info.sGameName,
+                                    sGameId = info.sGamePackage,
+                                    iTrialType = info.iTrialType,
+                                    iCodeRateType = info.iCodeRateType
+                                }
                             }
-                        }
-                    });
-                }
-            });
+                        });
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                Logging.Impl.Exception(ex.Message);
+            }
         }
 
-        private async void _getSearchLst(string key)
+        private async Task _getSearchLst(string key)
         {
             try
             {
@@ -665,6 +681,11 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                 {
                     Logging.Impl.Error("rsp is null!");
 
+                    return;
+                }
+                // The answer to a key that a later search has replaced is dropped.
+                if (key != sCurrentSearchKey)
+                {
                     return;
                 }
                 // Null entries are dropped. Each remaining entry's tGameInfo is mapped with
@@ -700,7 +721,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
             catch (Exception ex)
             {
                 // Catching here also covers exceptions after the await, which would otherwise
-                // escape this async void method onto the dispatcher.
+                // end the awaiting SearchGame handler before it posts the jump.
                 Logging.Impl.Exception(ex.Message);
             }
         }
