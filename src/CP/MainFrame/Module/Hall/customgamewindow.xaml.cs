@@ -11,6 +11,7 @@ using ZENTERIX;
 
 using System.Collections.Generic;
 using ZenterixFX.Dispatcher;
+using ZenterixFX.Log;
 using Net = ZenterixFX.NetService.Net;
 
 namespace CP.MainFrame.Module.Hall
@@ -122,9 +123,9 @@ namespace CP.MainFrame.Module.Hall
             });
 
           }
-          catch
+          catch (Exception ex)
           {
-            // ignored
+            Logging.Impl.Exception(ex.Message);
           }
         });
       }

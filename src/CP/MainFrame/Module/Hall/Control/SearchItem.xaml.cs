@@ -54,10 +54,11 @@ namespace CP.MainFrame.Module.Hall.Control
                 if (args.NewValue == null) return;
                 var ctrl = d as SearchItem;
                 if (ctrl == null) return;
-                // Each change starts its own load, and each completed load assigns Icon in the
-                // order the loads finish. The continuation resumes on the dispatcher's context
+                // Each change starts its own load, and a load that finishes after IconUri has
+                // changed again is dropped. The continuation resumes on the dispatcher's context
                 // that raised the change, which lets it set the dependency property.
                 var bitmapImage = await ImageFunc.GetImgAsync(args.NewValue.ToString(), 186);
+                if (ctrl.IconUri != args.NewValue.ToString()) return;
                 ctrl.Icon = bitmapImage ?? defaultBitmapImage;
             }
             catch (Exception e)

@@ -113,8 +113,9 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                 {
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                Logging.Impl.Exception(ex.Message);
             }
         }
     }

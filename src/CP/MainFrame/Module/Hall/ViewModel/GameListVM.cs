@@ -307,6 +307,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                         try
                         {
                             m_retryGameTimer.Stop();
+                            m_retryGameTimer = null;
                             this.ReqGameList(iPage);
                         }
                         catch
@@ -442,6 +443,10 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                     {
                         eReqMode = ReqMode.Sync
                     });
+                if (this._currGameInfo != info)
+                {
+                    return false;//已切换到其他游戏
+                }
 
                 if (result == null || result.rsp == null)
                 {
