@@ -793,8 +793,16 @@ namespace CP.MainFrame.Module.Play.ViewModel
         {
             bShowNetTip = !_checkLocalConnectionStatus();
             if (bShowNetTip)
+            {
+                lock (_gameQuitedLock)
+                {
+                    if (_bGameQuited) return;
+                    _bGameQuited = true;
+                }
+
                 AlertPopupHelper.Raw.Title("通知").Content("与服务器失去连接").Ok("退出游戏").OnOk(Exit).OnClose(Exit)
                     .Show();
+            }
         }
 
         private void _onSwitchRateLevelTipElapsed(object sender, ElapsedEventArgs e)
@@ -1756,7 +1764,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             req.iSourceType = 1;
             req.iBitRate = ConvertBitrateLevel();
             var gameId = tGameInfo.tShowInfo.sGameId;
-            req.iNewGameId = _cgToZenterixGameIdMap.ContainsKey(gameId) ? _cgToZenterixGameIdMap[gameId] : 0;
+            req.iNewGameId = _cgToZenterixGameIdMap != null && _cgToZenterixGameIdMap.ContainsKey(gameId) ? _cgToZenterixGameIdMap[gameId] : 0;
             var result = await liveui.beginLiveAsync(req);
             if (result.iSuccess == 0)
             {
@@ -2257,6 +2265,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                     sGameId = _op.GetGameInfo().tShowInfo.sGameId
                 });
                 if (rsp == null) throw new Exception("rsp is null!");
+                if (0 != rsp.iSuccess) throw new Exception("get arch list failed!");
                 DispatcherHelper.InvokeOnUIAsync(() =>
                 {
                     ArchiveList = new ObservableCollection<ArchiveInfo>(rsp.rsp.vArchiveList.Select(arch =>
