@@ -649,6 +649,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
 
         internal void Exit()
         {
+            if (BeingLive) EndLive();
             _bManualClose = true;
             _op.Stop(StopReason.GameClosed, true);
             TSDBReportHelper.GameFlowResultReport(0, _op.GetGameInfo().tShowInfo.sGameId);
