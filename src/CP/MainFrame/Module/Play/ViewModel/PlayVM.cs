@@ -720,7 +720,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
         {
             ShowSwitchRateTip("正在切换画质...");
             var bitrate = 10 * 1000 * 1000;
-            if (_recommendBitrate != 0)
+            if (_recommendBitrate != 0 && l == RateLevel.HIGH)
                 bitrate = _recommendBitrate;
             else
                 switch (l)
