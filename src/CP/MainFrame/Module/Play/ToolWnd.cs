@@ -338,9 +338,11 @@ namespace CP.MainFrame.Module.Play
                 }
                 enc.Frames.Add(BitmapFrame.Create(source));
                 enc.Save(outStream);
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream);
-
-                return bitmap;
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream))
+                {
+                    // 复制一份, 返回的位图不再依赖即将释放的outStream
+                    return new System.Drawing.Bitmap(bitmap);
+                }
             }
         }
         private void OnUpdateCursor(CloudCursorData cursorData)
