@@ -356,11 +356,18 @@ namespace CP.MainFrame.Module.Play
                 }
                 if (CP.MsgMgr.MsgServer.AppConfig.export_mouse)
                 {
-                    using (var fs = System.IO.File.OpenWrite(AppDomain.CurrentDomain.BaseDirectory + "\\last_cursor.png"))
+                    try
                     {
-                        fs.Write(cursorData.cursor_image_data.ToArray());
-                        fs.Flush();
-                        fs.Close();
+                        using (var fs = System.IO.File.Create(AppDomain.CurrentDomain.BaseDirectory + "\\last_cursor.png"))
+                        {
+                            fs.Write(cursorData.cursor_image_data.ToArray());
+                            fs.Flush();
+                            fs.Close();
+                        }
+                    }
+                    catch (Exception exp)
+                    {
+                        Logging.Impl.Exception(exp.Message);
                     }
                 }
                 DispatcherHelper.InvokeOnUIAsync(() =>
