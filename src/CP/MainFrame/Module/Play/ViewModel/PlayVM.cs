@@ -601,7 +601,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                 var source = PresentationSource.FromVisual(Application.Current.MainWindow);
                 scale = source.CompositionTarget.TransformToDevice.M11;
             });
-            var proc = new Process();
+            using var proc = new Process();
             proc.StartInfo.UseShellExecute = false;
             proc.StartInfo.FileName = $"{AppDomain.CurrentDomain.BaseDirectory}huyaplayerhelper.exe";
             proc.StartInfo.CreateNoWindow = true;
