@@ -338,9 +338,11 @@ namespace CP.MainFrame.Module.Play
                 }
                 enc.Frames.Add(BitmapFrame.Create(source));
                 enc.Save(outStream);
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream);
-
-                return bitmap;
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream))
+                {
+                    // 复制一份, 返回的位图不再依赖即将释放的outStream
+                    return new System.Drawing.Bitmap(bitmap);
+                }
             }
         }
         private void OnUpdateCursor(CloudCursorData cursorData)
@@ -354,11 +356,18 @@ namespace CP.MainFrame.Module.Play
                 }
                 if (CP.MsgMgr.MsgServer.AppConfig.export_mouse)
                 {
-                    using (var fs = System.IO.File.OpenWrite(AppDomain.CurrentDomain.BaseDirectory + "\\last_cursor.png"))
+                    try
                     {
-                        fs.Write(cursorData.cursor_image_data.ToArray());
-                        fs.Flush();
-                        fs.Close();
+                        using (var fs = System.IO.File.Create(AppDomain.CurrentDomain.BaseDirectory + "\\last_cursor.png"))
+                        {
+                            fs.Write(cursorData.cursor_image_data.ToArray());
+                            fs.Flush();
+                            fs.Close();
+                        }
+                    }
+                    catch (Exception exp)
+                    {
+                        Logging.Impl.Exception(exp.Message);
                     }
                 }
                 DispatcherHelper.InvokeOnUIAsync(() =>

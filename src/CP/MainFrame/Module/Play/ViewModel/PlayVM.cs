@@ -601,7 +601,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                 var source = PresentationSource.FromVisual(Application.Current.MainWindow);
                 scale = source.CompositionTarget.TransformToDevice.M11;
             });
-            var proc = new Process();
+            using var proc = new Process();
             proc.StartInfo.UseShellExecute = false;
             proc.StartInfo.FileName = $"{AppDomain.CurrentDomain.BaseDirectory}huyaplayerhelper.exe";
             proc.StartInfo.CreateNoWindow = true;
@@ -649,6 +649,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
 
         internal void Exit()
         {
+            if (BeingLive) EndLive();
             _bManualClose = true;
             _op.Stop(StopReason.GameClosed, true);
             TSDBReportHelper.GameFlowResultReport(0, _op.GetGameInfo().tShowInfo.sGameId);
@@ -719,7 +720,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
         {
             ShowSwitchRateTip("正在切换画质...");
             var bitrate = 10 * 1000 * 1000;
-            if (_recommendBitrate != 0)
+            if (_recommendBitrate != 0 && l == RateLevel.HIGH)
                 bitrate = _recommendBitrate;
             else
                 switch (l)
@@ -793,8 +794,16 @@ namespace CP.MainFrame.Module.Play.ViewModel
         {
             bShowNetTip = !_checkLocalConnectionStatus();
             if (bShowNetTip)
+            {
+                lock (_gameQuitedLock)
+                {
+                    if (_bGameQuited) return;
+                    _bGameQuited = true;
+                }
+
                 AlertPopupHelper.Raw.Title("通知").Content("与服务器失去连接").Ok("退出游戏").OnOk(Exit).OnClose(Exit)
                     .Show();
+            }
         }
 
         private void _onSwitchRateLevelTipElapsed(object sender, ElapsedEventArgs e)
@@ -1756,7 +1765,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             req.iSourceType = 1;
             req.iBitRate = ConvertBitrateLevel();
             var gameId = tGameInfo.tShowInfo.sGameId;
-            req.iNewGameId = _cgToZenterixGameIdMap.ContainsKey(gameId) ? _cgToZenterixGameIdMap[gameId] : 0;
+            req.iNewGameId = _cgToZenterixGameIdMap != null && _cgToZenterixGameIdMap.ContainsKey(gameId) ? _cgToZenterixGameIdMap[gameId] : 0;
             var result = await liveui.beginLiveAsync(req);
             if (result.iSuccess == 0)
             {
@@ -2257,6 +2266,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                     sGameId = _op.GetGameInfo().tShowInfo.sGameId
                 });
                 if (rsp == null) throw new Exception("rsp is null!");
+                if (0 != rsp.iSuccess) throw new Exception("get arch list failed!");
                 DispatcherHelper.InvokeOnUIAsync(() =>
                 {
                     ArchiveList = new ObservableCollection<ArchiveInfo>(rsp.rsp.vArchiveList.Select(arch =>
