@@ -1018,7 +1018,8 @@ namespace CP.MainFrame.Module.Play.ViewModel
                             foreach (var item in vAddMsgList)
                                 vPublicMsg.Add(item);
 
-                        _msgChatTimer.Start();
+                        // 下播后不再刷新弹幕, 开播时重新启动
+                        if (BeingLive) _msgChatTimer.Start();
                     }
                     catch
                     {
@@ -1027,7 +1028,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             }
             catch (Exception exp)
             {
-                _msgChatTimer.Start();
+                if (BeingLive) _msgChatTimer.Start();
                 Logging.Impl.Exception(exp.Message);
             }
         }
@@ -1712,6 +1713,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
         internal void EndLive(bool bNeedREQ = true, bool bShowSummary = true)
         {
             BeingLive = false;
+            _msgChatTimer.Stop();
             if (bNeedREQ)
                 _endLiveREQ();
             if (bShowSummary)
