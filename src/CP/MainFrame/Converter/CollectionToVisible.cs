@@ -32,11 +32,11 @@ namespace CP.MainFrame.Converter
                 return false;
             }
             // Null, a value of another type and an empty list all count as false.
-            if (!(value is IList<CloudGameBaseInfo> filterType))
+            if (!(value is IList<CloudGameBaseInfo> games))
             {
                 return false;
             }
-            if (filterType.Count == 0)
+            if (games.Count == 0)
             {
                 return false;
             }

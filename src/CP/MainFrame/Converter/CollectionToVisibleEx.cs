@@ -31,11 +31,11 @@ namespace CP.MainFrame.Converter
             // The check needs this exact collection type, so a plain list or a collection of
             // another element type counts as empty. Without "-", such a value collapses the
             // element.
-            if(!(value is ObservableCollection<Module.Play.ViewModel.PlayVM.ArchiveInfo> filterType) )
+            if(!(value is ObservableCollection<Module.Play.ViewModel.PlayVM.ArchiveInfo> archives) )
             {
                 return false;
             }
-            if (filterType.Count == 0)
+            if (archives.Count == 0)
             {
                 return false;
             }

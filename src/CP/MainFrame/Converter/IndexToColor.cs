@@ -21,12 +21,12 @@ namespace CP.MainFrame.Converter
                     var colors = ParseColor(parameter);
                     // The parameter must split on ';' into exactly three colour strings, and the
                     // value must be an int. Otherwise nothing is built and null is returned.
-                    if (colors != null && colors.Length == BruschCount && value is int s)
+                    if (colors != null && colors.Length == BruschCount && value is int index)
                     {
                         // Any value up to 3, negative values included, takes the gradient. For
                         // example, with "#F00;#00F;#888", a value of 2 gives a gradient from the
                         // first colour to the second, and 4 gives a solid brush of the third.
-                        if (s <= 3)
+                        if (index <= 3)
                         {
                             return CreateBrush(new string[] { colors[0], colors[1] });
                         }
@@ -68,15 +68,15 @@ namespace CP.MainFrame.Converter
                 }
                 // Runs from top centre to bottom centre, so the first colour sits at the top and
                 // the second at the bottom.
-                var mm = new LinearGradientBrush()
+                var brush = new LinearGradientBrush()
                 {
                     StartPoint = new System.Windows.Point(0.5, 0),
                     EndPoint = new System.Windows.Point(0.5, 1),
                 };
 
-                mm.GradientStops.Add(new GradientStop((Color)ColorConverter.ConvertFromString(colors[0]), 0));
-                mm.GradientStops.Add(new GradientStop((Color)ColorConverter.ConvertFromString(colors[1]), 1));
-                return mm;
+                brush.GradientStops.Add(new GradientStop((Color)ColorConverter.ConvertFromString(colors[0]), 0));
+                brush.GradientStops.Add(new GradientStop((Color)ColorConverter.ConvertFromString(colors[1]), 1));
+                return brush;
             }
             catch (System.Exception ex)
             {

@@ -45,16 +45,14 @@ namespace CP.MainFrame.Converter
             for (var i = 0; i < strings.Length; i++)
             {
                 var strRanges = strings[i].Split("-");
-                if (strRanges.Length == ExistItem)
+                if (strRanges.Length == RangeBoundCount)
                 {
-                    var str0 = strRanges[0];
-                    var result1 = int.TryParse(str0, out var iStart);
-                    var str1 = strRanges[1];
-                    var result2 = int.TryParse(str1, out var iEnd);
+                    var bStartOk = int.TryParse(strRanges[0], out var iStart);
+                    var bEndOk = int.TryParse(strRanges[1], out var iEnd);
                     // Ranges are inclusive at both ends and checked in order, so where ranges
                     // overlap the first one listed wins. A range with a bad number, or with its
                     // start above its end, is skipped.
-                    if (result1 && result2 && iStart <= iEnd && iStart <= val && iEnd >= val)
+                    if (bStartOk && bEndOk && iStart <= iEnd && iStart <= val && iEnd >= val)
                     {
                         return strResults[i];
                     }
@@ -101,7 +99,7 @@ namespace CP.MainFrame.Converter
         /// A range must split on '-' into exactly two parts, so a negative bound such as "-5-5" is
         /// never matched.
         /// </summary>
-        private const int ExistItem = 2;//存在项
+        private const int RangeBoundCount = 2;
     }
 
     internal class RangeToVisible : IValueConverter
