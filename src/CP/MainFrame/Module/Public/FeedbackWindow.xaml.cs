@@ -131,13 +131,13 @@ namespace CP.MainFrame.Module.Public
                 // 结果可能为0，1
                 if (resultReport.result == 0)
                 {
-                    FeedbackError errCode = JsonConvert.DeserializeObject<FeedbackError>(SResult);
-                    ShowAlert(errCode.description);
+                    FeedbackError error = JsonConvert.DeserializeObject<FeedbackError>(SResult);
+                    ShowAlert(error.description);
                 }
                 else if (resultReport.result == 1)
                 {
-                    FeedbackResponse feedBackResult = JsonConvert.DeserializeObject<FeedbackResponse>(SResult);
-                    Logging.Impl.UploadAllLog(feedBackResult.fbId);
+                    FeedbackResponse response = JsonConvert.DeserializeObject<FeedbackResponse>(SResult);
+                    Logging.Impl.UploadAllLog(response.fbId);
                     ShowAlert("提交反馈成功");
                 }
             }
