@@ -36,7 +36,7 @@ namespace CP.MainFrame.Module.My.ViewModel
         }
         private void initAction()
         {
-            CP.MsgMgr.Login.LoginImpl.Instance.EventLogout += new System.Action<long>((uid) =>
+            CP.MsgMgr.Login.LoginImpl.Instance.EventLogout += (uid) =>
             {
                 try
                 {
@@ -45,7 +45,7 @@ namespace CP.MainFrame.Module.My.ViewModel
                 catch
                 {
                 }
-            });
+            };
             CP.MsgMgr.Login.LoginImpl.Instance.EventLoginSuccess += async (uid) =>
             {
                 try
