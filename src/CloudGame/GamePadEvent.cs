@@ -14,7 +14,7 @@ namespace CloudGame {
         }
 
         override public void WriteTo(JceOutputStream _os)  {
-            _os.Write((object)inputs, 0);
+            _os.Write(inputs, 0);
             _os.Write(pad_id, 1);
         }
 
