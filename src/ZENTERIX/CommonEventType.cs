@@ -1,5 +1,3 @@
-using ZENTERIX;
-
 namespace ZENTERIX
 {
     /// <summary>
