@@ -170,14 +170,14 @@ namespace CloudGameServer
                     break;
                 case 1030:
                     int pad = _be.PlugPad(room);
-                    await Reply(1031, Bytes(new GamePadRes { code = pad > 0 ? 0 : -1, sn = Jce<GamePadPlugInReq>(body)?.sn ?? 0, id = pad }));
+                    await Reply(1031, Bytes(new GamePadRes { code = pad > 0 ? (int)GamePadCode.GPC_SUCCESS : (int)GamePadCode.GPC_FAILURE, sn = Jce<GamePadPlugInReq>(body)?.sn ?? 0, id = pad }));
                     break;
                 case 1039:
                     int id = Jce<GamePadUnPlugInReq>(body)?.id ?? 0;
-                    await Reply(1040, Bytes(new GamePadRes { code = _be.UnplugPad(room, id) ? 0 : -1, id = id }));
+                    await Reply(1040, Bytes(new GamePadRes { code = _be.UnplugPad(room, id) ? (int)GamePadCode.GPC_SUCCESS : (int)GamePadCode.GPC_FAILURE, id = id }));
                     break;
                 case 2018:
-                    await Reply(2019, Bytes(new ChooseArchiveResponse { archiveResult = _be.HasArchive(room, Jce<ChooseArchive>(body)?.archiveId) ? 0 : 1 }));
+                    await Reply(2019, Bytes(new ChooseArchiveResponse { archiveResult = _be.HasArchive(room, Jce<ChooseArchive>(body)?.archiveId) ? (int)ChooseArchiveResult.CHOOSE_ARCHIVE_SUCCESS : (int)ChooseArchiveResult.CHOOSE_ARCHIVE_NOT_EXIST }));
                     break;
                 case 2015:
                     await Reply(2016, new byte[0]);
