@@ -33,6 +33,6 @@ namespace ZenterixFX.Report
 
     public static class QuotaReportProxy
     {
-        public static void RealTimeMultipleDimAndFiledReport(RealTimeQuotaReportMultipleDimAndFiled r) => ReportProxy.Send("RealTimeMultipleDimAndFiled", r);
+        public static void RealTimeMultipleDimAndFiledReport(RealTimeQuotaReportMultipleDimAndFiled report) => ReportProxy.Send("RealTimeMultipleDimAndFiled", report);
     }
 }
