@@ -1,10 +1,10 @@
 using System.Windows;
 using CP.MainFrame.Module.Play.ViewModel;
-using ComponentConnect = System.Windows.Markup.IComponentConnector;
+using System.Windows.Markup;
 
 namespace CP.MainFrame.Module.Play
 {
-    public partial class GameWnd : Window, ComponentConnect
+    public partial class GameWnd : Window, IComponentConnector
     {
         private readonly PlayVM _vm;
         private ToolWnd _tw;

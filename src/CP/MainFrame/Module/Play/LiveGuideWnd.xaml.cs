@@ -2,11 +2,11 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using CP.MainFrame.Module.Play.ViewModel;
-using ComponentConnect = System.Windows.Markup.IComponentConnector;
+using System.Windows.Markup;
 
 namespace CP.MainFrame.Module.Play
 {
-    public partial class LiveGuideWnd : Window, ComponentConnect
+    public partial class LiveGuideWnd : Window, IComponentConnector
     {
         private readonly PlayVM _vm;
 

@@ -5,11 +5,11 @@ using System.Windows.Input;
 using CP.MainFrame.Module.Play.ViewModel;
 using CP.MainFrame.Module.Public;
 using ZenterixFX.Log;
-using ComponentConnect = System.Windows.Markup.IComponentConnector;
+using System.Windows.Markup;
 
 namespace CP.MainFrame.Module.Play
 {
-    public partial class LiveSettingWnd : Window, ComponentConnect
+    public partial class LiveSettingWnd : Window, IComponentConnector
     {
         private readonly PlayVM _vm;
 

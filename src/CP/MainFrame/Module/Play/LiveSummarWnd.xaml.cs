@@ -1,11 +1,11 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using ComponentConnect = System.Windows.Markup.IComponentConnector;
+using System.Windows.Markup;
 
 namespace CP.MainFrame.Module.Play
 {
-    public partial class LiveSummaryWnd : Window, ComponentConnect
+    public partial class LiveSummaryWnd : Window, IComponentConnector
     {
         public LiveSummaryWnd()
         {

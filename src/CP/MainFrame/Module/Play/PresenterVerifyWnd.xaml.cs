@@ -1,5 +1,5 @@
 using System.Windows;
-using ComponentConnect = System.Windows.Markup.IComponentConnector;
+using System.Windows.Markup;
 using System.Windows.Controls;
 using System.Web;
 using CP.MsgMgr.Login;
@@ -11,7 +11,7 @@ namespace CP.MainFrame.Module.Play
     /// <summary>
     /// PresenterVerifyWnd.xaml 的交互逻辑
     /// </summary>
-    public partial class PresenterVerifyWnd : Window,ComponentConnect
+    public partial class PresenterVerifyWnd : Window,IComponentConnector
     {
         public PresenterVerifyWnd()
         {
