@@ -40,12 +40,12 @@ namespace CP.MainFrame.Module.Play
         {
             get
             {
-                return _dummp;
+                return _bOpenPublicChatToolbar;
             }
             set
             {
-                _dummp = value;
-                if (!_dummp)
+                _bOpenPublicChatToolbar = value;
+                if (!_bOpenPublicChatToolbar)
                 {
                     DoubleAnimation anim = new DoubleAnimation(0, new Duration(TimeSpan.FromMilliseconds(200)));
                     pcToolBar.BeginAnimation(StackPanel.WidthProperty, anim);
@@ -64,7 +64,7 @@ namespace CP.MainFrame.Module.Play
         private TranslateTransform LocalTranslateTransform;
         private TranslateTransform PublicChatTranslateTransform;
 
-        private bool _dummp = false;
+        private bool _bOpenPublicChatToolbar = false;
 
         private RotateTransform dragImageRt;
         private RotateTransform dropDownRt;
@@ -698,7 +698,7 @@ namespace CP.MainFrame.Module.Play
         #region Setting
         private void ShowSpace(SpacePos pos)
         {
-            Visibility left = (int)pos == (int)SpacePos.Left ? Visibility.Visible : Visibility.Collapsed;
+            Visibility left = pos == SpacePos.Left ? Visibility.Visible : Visibility.Collapsed;
             Visibility right = SpacePos.Right == pos ? Visibility.Visible : Visibility.Collapsed;
 
             this.GridSpaceLeft.Visibility = left;
