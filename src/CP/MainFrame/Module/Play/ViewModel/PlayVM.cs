@@ -636,7 +636,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             {
                 TSDBReportHelper.GameLifeSpanStatusReport(tGameInfo.tShowInfo.sGameId, tGameInfo.tShowInfo.sSessionId,
                     tGameInfo.tRunInfo.ServerIp, tGameInfo.tShowInfo.recovery, (int)GameClientError.CreatePlayerFailed,
-                    GameLifespanEvent.GetErrorCode(2150, 6), tGameInfo.tRunInfo.RoomId,
+                    GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_CallSDKInterface, GameLifespanEvent.SubError_CreateProcess), tGameInfo.tRunInfo.RoomId,
                     tGameInfo.tRunInfo.GameIp, "Create game process failed!");
                 return;
             }
@@ -738,7 +738,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
 
             TSDBReportHelper.GameLifeSpanStatusReport(_op?.GetGameInfo().tShowInfo.sGameId,
                 _op?.GetGameInfo().tShowInfo.sSessionId, _op?.GetGameInfo().tRunInfo.ServerIp,
-                _op?.GetGameInfo().tShowInfo.recovery ?? 0, 2120, 0,
+                _op?.GetGameInfo().tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_SendCodecReq, 0,
                 _op?.GetGameInfo().tRunInfo.RoomId, "", "");
             _op?.SendProtocolPack(ProtocolId.PROTOCOL_ENCODE_PARAMS, ProtocolId.PROTOCOL_ENCODE_PARAMS_RES,
                 StreamEncodeHelper.CreateAVCodec(false, bitrate, 2),
@@ -830,7 +830,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                         _op?.GetGameInfo().tShowInfo.sSessionId, _op?.GetGameInfo().tRunInfo.ServerIp,
                         _op?.GetGameInfo().tShowInfo.recovery ?? 0,
                         (int)GameClientError.ReturnClientResponseError,
-                        GameLifespanEvent.GetErrorCode(2130, 5),
+                        GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_RecvCodecRsp, GameLifespanEvent.SubError_NullRsp),
                         _op?.GetGameInfo().tRunInfo.RoomId, _op?.GetGameInfo().tRunInfo.GameIp,
                         "AV code data is null.");
                     return;
@@ -843,14 +843,14 @@ namespace CP.MainFrame.Module.Play.ViewModel
                         _op?.GetGameInfo().tShowInfo.sSessionId, _op?.GetGameInfo().tRunInfo.ServerIp,
                         _op?.GetGameInfo().tShowInfo.recovery ?? 0,
                         (int)GameClientError.ReturnClientResponseError,
-                        GameLifespanEvent.GetErrorCode(2130, 5),
+                        GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_RecvCodecRsp, GameLifespanEvent.SubError_NullRsp),
                         _op?.GetGameInfo().tRunInfo.RoomId, _op?.GetGameInfo().tRunInfo.GameIp, "codec is null.");
                     return;
                 }
 
                 TSDBReportHelper.GameLifeSpanStatusReport(_op?.GetGameInfo().tShowInfo.sGameId,
                     _op?.GetGameInfo().tShowInfo.sSessionId, _op?.GetGameInfo().tRunInfo.ServerIp,
-                    _op?.GetGameInfo().tShowInfo.recovery ?? 0, 2130, 0,
+                    _op?.GetGameInfo().tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_RecvCodecRsp, 0,
                     _op?.GetGameInfo().tRunInfo.RoomId, _op?.GetGameInfo().tRunInfo.GameIp, "");
                 if (avCodec.video_bitrate == _recommendBitrate)
                 {
@@ -1098,7 +1098,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             if (!bShowLoadPage || _bLoadCompleted) return;
             TSDBReportHelper.GameLifeSpanStatusReport(tGameInfo.tShowInfo.sGameId, tGameInfo.tShowInfo.sSessionId,
                 tGameInfo.tRunInfo.ServerIp, tGameInfo.tShowInfo.recovery,
-                2160, 0, tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "");
+                GameLifespanEvent.EventKey_PullStreamSuccess, 0, tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "");
             _bLoadCompleted = true;
             _processTimer.AutoReset = true;
             _processTimer.Elapsed += _onProcessTimerElapsed;
@@ -1469,7 +1469,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                         TSDBReportHelper.GameLifeSpanStatusReport(tGameInfo.tShowInfo.sGameId,
                             tGameInfo.tShowInfo.sSessionId, tGameInfo.tRunInfo.ServerIp,
                             tGameInfo.tShowInfo.recovery, (int)GameClientError.ClientError,
-                            GameLifespanEvent.GetErrorCode(2160, 2),
+                            GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_PullStreamSuccess, GameLifespanEvent.SubError_Timeout),
                             tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "pull stream timeout!");
                         _op.Stop(StopReason.PullStreamTimeout, true);
                         _bManualClose = true;
@@ -1494,7 +1494,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             try
             {
                 TSDBReportHelper.GameLifeSpanStatusReport(tGameInfo.tShowInfo.sGameId, tGameInfo.tShowInfo.sSessionId,
-                    tGameInfo.tRunInfo.ServerIp, tGameInfo.tShowInfo.recovery, 2150,
+                    tGameInfo.tRunInfo.ServerIp, tGameInfo.tShowInfo.recovery, GameLifespanEvent.EventKey_CallSDKInterface,
                     0, tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "");
             }
             catch (Exception e)
