@@ -1040,15 +1040,15 @@ namespace CP.MainFrame.Module.Play.ViewModel
             {
                 if (lNum > 99999999)
                 {
-                    long lhui = lNum / 100000000;
+                    long lWhole = lNum / 100000000;
                     long ldec = (lNum % 100000000) / 10000000;
-                    sNum = string.Format("{0}.{1}亿", lhui, ldec);
+                    sNum = string.Format("{0}.{1}亿", lWhole, ldec);
                 }
                 else if (lNum > 9999)
                 {
-                    long lhui = lNum / 10000;
+                    long lWhole = lNum / 10000;
                     long ldec = (lNum % 10000) / 1000;
-                    sNum = string.Format("{0}.{1}万", lhui, ldec);
+                    sNum = string.Format("{0}.{1}万", lWhole, ldec);
                 }
                 else
                 {
@@ -1320,11 +1320,11 @@ namespace CP.MainFrame.Module.Play.ViewModel
             }
         }
 
-        private void OnUpdateFPSEvent(byte[] pis)
+        private void OnUpdateFPSEvent(byte[] packet)
         {
             try
             {
-                var arg = JceSerialize.FromBytes<UpdateFPSPacket>(pis);
+                var arg = JceSerialize.FromBytes<UpdateFPSPacket>(packet);
                 if (arg == null) return;
                 FPS = arg.fps;
             }
@@ -1386,11 +1386,11 @@ namespace CP.MainFrame.Module.Play.ViewModel
                 {
                     try
                     {
-                        var tupleOList = new List<Tuple<string, string>>
+                        var configItems = new List<Tuple<string, string>>
                         {
                             Tuple.Create("YowaGOP", "1")
                         };
-                        var dict = await DynamicService.FetchDynamicConfigAsync(tupleOList, 3000);
+                        var dict = await DynamicService.FetchDynamicConfigAsync(configItems, 3000);
                         if (dict == null || !dict.ContainsKey("dynamic_gop"))
                         {
                             getFetchConfigResult.SetResult(new GopConfig());
@@ -1530,14 +1530,14 @@ namespace CP.MainFrame.Module.Play.ViewModel
                 var result = await cloudgameui.getCloudGameConfigInfoAsync(req, input);
                 if (result.iSuccess == 0 && result.rsp != null && result.rsp.tConfigInfo != null)
                 {
-                    var tmp = new List<string>();
+                    var tips = new List<string>();
                     foreach (var text in result.rsp.tConfigInfo.vLoadingGameDesc)
-                        tmp.Add(text);
-                    if (tmp.Count > 0)
+                        tips.Add(text);
+                    if (tips.Count > 0)
                         DispatcherHelper.InvokeOnUIAsync(() =>
                         {
                             _showTipTimer.Stop();
-                            _gameTips = tmp;
+                            _gameTips = tips;
                             _tipIndex = 0;
                             gameTip = _gameTips[_tipIndex];
                             _showTipTimer.Start();
