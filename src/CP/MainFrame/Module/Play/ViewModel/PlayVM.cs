@@ -636,7 +636,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             {
                 TSDBReportHelper.GameLifeSpanStatusReport(tGameInfo.tShowInfo.sGameId, tGameInfo.tShowInfo.sSessionId,
                     tGameInfo.tRunInfo.ServerIp, tGameInfo.tShowInfo.recovery, (int)GameClientError.CreatePlayerFailed,
-                    GameLifespanEvent.GetErrorCode(2150, 6), tGameInfo.tRunInfo.RoomId,
+                    GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_CallSDKInterface, GameLifespanEvent.SubError_CreateProcess), tGameInfo.tRunInfo.RoomId,
                     tGameInfo.tRunInfo.GameIp, "Create game process failed!");
                 return;
             }
@@ -738,7 +738,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
 
             TSDBReportHelper.GameLifeSpanStatusReport(_op?.GetGameInfo().tShowInfo.sGameId,
                 _op?.GetGameInfo().tShowInfo.sSessionId, _op?.GetGameInfo().tRunInfo.ServerIp,
-                _op?.GetGameInfo().tShowInfo.recovery ?? 0, 2120, 0,
+                _op?.GetGameInfo().tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_SendCodecReq, 0,
                 _op?.GetGameInfo().tRunInfo.RoomId, "", "");
             _op?.SendProtocolPack(ProtocolId.PROTOCOL_ENCODE_PARAMS, ProtocolId.PROTOCOL_ENCODE_PARAMS_RES,
                 StreamEncodeHelper.CreateAVCodec(false, bitrate, 2),
@@ -830,7 +830,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                         _op?.GetGameInfo().tShowInfo.sSessionId, _op?.GetGameInfo().tRunInfo.ServerIp,
                         _op?.GetGameInfo().tShowInfo.recovery ?? 0,
                         (int)GameClientError.ReturnClientResponseError,
-                        GameLifespanEvent.GetErrorCode(2130, 5),
+                        GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_RecvCodecRsp, GameLifespanEvent.SubError_NullRsp),
                         _op?.GetGameInfo().tRunInfo.RoomId, _op?.GetGameInfo().tRunInfo.GameIp,
                         "AV code data is null.");
                     return;
@@ -843,14 +843,14 @@ namespace CP.MainFrame.Module.Play.ViewModel
                         _op?.GetGameInfo().tShowInfo.sSessionId, _op?.GetGameInfo().tRunInfo.ServerIp,
                         _op?.GetGameInfo().tShowInfo.recovery ?? 0,
                         (int)GameClientError.ReturnClientResponseError,
-                        GameLifespanEvent.GetErrorCode(2130, 5),
+                        GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_RecvCodecRsp, GameLifespanEvent.SubError_NullRsp),
                         _op?.GetGameInfo().tRunInfo.RoomId, _op?.GetGameInfo().tRunInfo.GameIp, "codec is null.");
                     return;
                 }
 
                 TSDBReportHelper.GameLifeSpanStatusReport(_op?.GetGameInfo().tShowInfo.sGameId,
                     _op?.GetGameInfo().tShowInfo.sSessionId, _op?.GetGameInfo().tRunInfo.ServerIp,
-                    _op?.GetGameInfo().tShowInfo.recovery ?? 0, 2130, 0,
+                    _op?.GetGameInfo().tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_RecvCodecRsp, 0,
                     _op?.GetGameInfo().tRunInfo.RoomId, _op?.GetGameInfo().tRunInfo.GameIp, "");
                 if (avCodec.video_bitrate == _recommendBitrate)
                 {
@@ -1040,15 +1040,15 @@ namespace CP.MainFrame.Module.Play.ViewModel
             {
                 if (lNum > 99999999)
                 {
-                    long lhui = lNum / 100000000;
+                    long lWhole = lNum / 100000000;
                     long ldec = (lNum % 100000000) / 10000000;
-                    sNum = string.Format("{0}.{1}亿", lhui, ldec);
+                    sNum = string.Format("{0}.{1}亿", lWhole, ldec);
                 }
                 else if (lNum > 9999)
                 {
-                    long lhui = lNum / 10000;
+                    long lWhole = lNum / 10000;
                     long ldec = (lNum % 10000) / 1000;
-                    sNum = string.Format("{0}.{1}万", lhui, ldec);
+                    sNum = string.Format("{0}.{1}万", lWhole, ldec);
                 }
                 else
                 {
@@ -1098,7 +1098,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             if (!bShowLoadPage || _bLoadCompleted) return;
             TSDBReportHelper.GameLifeSpanStatusReport(tGameInfo.tShowInfo.sGameId, tGameInfo.tShowInfo.sSessionId,
                 tGameInfo.tRunInfo.ServerIp, tGameInfo.tShowInfo.recovery,
-                2160, 0, tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "");
+                GameLifespanEvent.EventKey_PullStreamSuccess, 0, tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "");
             _bLoadCompleted = true;
             _processTimer.AutoReset = true;
             _processTimer.Elapsed += _onProcessTimerElapsed;
@@ -1320,11 +1320,11 @@ namespace CP.MainFrame.Module.Play.ViewModel
             }
         }
 
-        private void OnUpdateFPSEvent(byte[] pis)
+        private void OnUpdateFPSEvent(byte[] packet)
         {
             try
             {
-                var arg = JceSerialize.FromBytes<UpdateFPSPacket>(pis);
+                var arg = JceSerialize.FromBytes<UpdateFPSPacket>(packet);
                 if (arg == null) return;
                 FPS = arg.fps;
             }
@@ -1386,11 +1386,11 @@ namespace CP.MainFrame.Module.Play.ViewModel
                 {
                     try
                     {
-                        var tupleOList = new List<Tuple<string, string>>
+                        var configItems = new List<Tuple<string, string>>
                         {
                             Tuple.Create("YowaGOP", "1")
                         };
-                        var dict = await DynamicService.FetchDynamicConfigAsync(tupleOList, 3000);
+                        var dict = await DynamicService.FetchDynamicConfigAsync(configItems, 3000);
                         if (dict == null || !dict.ContainsKey("dynamic_gop"))
                         {
                             getFetchConfigResult.SetResult(new GopConfig());
@@ -1469,7 +1469,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
                         TSDBReportHelper.GameLifeSpanStatusReport(tGameInfo.tShowInfo.sGameId,
                             tGameInfo.tShowInfo.sSessionId, tGameInfo.tRunInfo.ServerIp,
                             tGameInfo.tShowInfo.recovery, (int)GameClientError.ClientError,
-                            GameLifespanEvent.GetErrorCode(2160, 2),
+                            GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_PullStreamSuccess, GameLifespanEvent.SubError_Timeout),
                             tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "pull stream timeout!");
                         _op.Stop(StopReason.PullStreamTimeout, true);
                         _bManualClose = true;
@@ -1494,7 +1494,7 @@ namespace CP.MainFrame.Module.Play.ViewModel
             try
             {
                 TSDBReportHelper.GameLifeSpanStatusReport(tGameInfo.tShowInfo.sGameId, tGameInfo.tShowInfo.sSessionId,
-                    tGameInfo.tRunInfo.ServerIp, tGameInfo.tShowInfo.recovery, 2150,
+                    tGameInfo.tRunInfo.ServerIp, tGameInfo.tShowInfo.recovery, GameLifespanEvent.EventKey_CallSDKInterface,
                     0, tGameInfo.tRunInfo.RoomId, tGameInfo.tRunInfo.GameIp, "");
             }
             catch (Exception e)
@@ -1530,14 +1530,14 @@ namespace CP.MainFrame.Module.Play.ViewModel
                 var result = await cloudgameui.getCloudGameConfigInfoAsync(req, input);
                 if (result.iSuccess == 0 && result.rsp != null && result.rsp.tConfigInfo != null)
                 {
-                    var tmp = new List<string>();
+                    var tips = new List<string>();
                     foreach (var text in result.rsp.tConfigInfo.vLoadingGameDesc)
-                        tmp.Add(text);
-                    if (tmp.Count > 0)
+                        tips.Add(text);
+                    if (tips.Count > 0)
                         DispatcherHelper.InvokeOnUIAsync(() =>
                         {
                             _showTipTimer.Stop();
-                            _gameTips = tmp;
+                            _gameTips = tips;
                             _tipIndex = 0;
                             gameTip = _gameTips[_tipIndex];
                             _showTipTimer.Start();
