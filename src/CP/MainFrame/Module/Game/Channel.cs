@@ -16,7 +16,6 @@ using CP.MainFrame.Module.Game.Model;
 using CP.MainFrame.Utility;
 using ZenterixFX.Log;
 using System.Threading;
-using System.Resources;
 
 namespace CP.MainFrame.Module.Game
 {

@@ -5,7 +5,6 @@ using CP.MainFrame.Module.Play.ViewModel;
 using CP.MainFrame.Module.Public.Model;
 using CP.MainFrame.Module.Public.Settings;
 using CP.MainFrame.Remote;
-using CP.MainFrame.Taf;
 using CP.MainFrame.Utility;
 using CP.MsgMgr;
 using CP.MsgMgr.Utility;
@@ -28,8 +27,6 @@ using Timer = System.Timers.Timer;
 
 namespace CP.MainFrame.Module.Game
 {
-    using ZENTERIX;
-
     class GameInst : CP.MainFrame.Module.Game.Interface.IGameOpration
     {
         public enum SignalProtocolType
@@ -234,7 +231,7 @@ namespace CP.MainFrame.Module.Game
             bNeedQueuePush = true;
 
             GameStatics.LaunchTime = DateTime.Now.Ticks;
-            TSDBReportHelper.GameLifeSpanStatusReport(_info.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", _info.tShowInfo.recovery, (int)CP.MainFrame.Module.Game.Model.GameLifespanPoint.LAUNCH_STEP, 0, "", "", "");
+            TSDBReportHelper.GameLifeSpanStatusReport(_info.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", _info.tShowInfo.recovery, (int)GameLifespanPoint.LAUNCH_STEP, 0, "", "", "");
             EnqueueREQ();
         }
 

@@ -1,5 +1,3 @@
-using CP.MainFrame.Module.Game;
-using CP.MsgMgr;
 using CP.MsgMgr.Utility;
 using ZenterixFX.Log;
 using System;

@@ -8,11 +8,6 @@
  */
 using System.Collections.Generic;
 
-
-using ZENTERIX;
-
-using CP.MainFrame.Module.Game.Control;
-
 namespace CP.MainFrame.Module.Game.Model
 {
     /// <summary>
