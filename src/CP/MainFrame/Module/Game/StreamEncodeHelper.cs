@@ -15,7 +15,7 @@ namespace CP.MainFrame.Module.Game
     //构建编码参数
     internal class StreamEncodeHelper
     {
-        ////获取编码参数
+        //获取编码参数
         public static ZENTERIX.CloudGameAVCodec CreateAVCodec(bool use_opus_audio = false, int vb = 10_000_000, int cur_type=2)
         {
             int gop = 0;
@@ -56,13 +56,13 @@ namespace CP.MainFrame.Module.Game
 
             return new ZENTERIX.CloudGameAVCodec()
             {
-                video_codec = 28,
+                video_codec = (int)VideoCodec.H264,
                 video_width = 1920,
                 video_height = 1080,
                 video_fps = 60,
                 video_bitrate = vb,
-                audio_codec = use_opus_audio ? 1330664787 : 86018,
-                audio_sampleFormat = 2,
+                audio_codec = use_opus_audio ? (int)AudioCodec.OPUS : (int)AudioCodec.AAC,
+                audio_sampleFormat = (int)AudioSampleFormat.S16,
                 audio_sampleBits = 16,
                 audio_channelLayout = 3,
                 audio_sampleRate = 44100,
@@ -73,7 +73,7 @@ namespace CP.MainFrame.Module.Game
                 audio_vbr = 0,
                 audio_timePerEncodedFrame = 0,
                 audio_complexity = 0,
-                audio_profile = 4,
+                audio_profile = (int)AACProfile.MPEG4_AAC_LC,
                 cursor_type = cur_type,
                 video_gop = gop
             };
