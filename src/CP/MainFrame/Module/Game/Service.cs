@@ -262,7 +262,7 @@ namespace CP.MainFrame.Module.Game
                 tId = CenterInfo.Instance.UserId(),
                 lUid = CenterInfo.Instance.UserId().lUid
             };
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, 1010, 0);
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_FetchQueueInfo, 0);
 
             var req = await cloudgameui.getUserCloudGameQueueInfoAsync(request, null);
             if (0 == req.iSuccess)
@@ -276,14 +276,14 @@ namespace CP.MainFrame.Module.Game
                     return false;
                 }
                 ZENTERIX.CloudGameQueuePushInfo qInfo = rsp.tCloudGameQueuePushInfo;
-                if (!(qInfo.iStatus == 2 || qInfo.iStatus == 1))
+                if (!(qInfo.iStatus == (int)ZENTERIX.GameQueueState.InQueue || qInfo.iStatus == (int)ZENTERIX.GameQueueState.Normal))
                 {
                     return false;
                 }
                 return await _resumeQueue(rsp);
             }
 
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, 1999, GameLifespanEvent.GetErrorCode(1999, 3), "", "", $"Get Queue info net failed! code ==> {req.iSuccess}");
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.SubError_NetError), "", "", $"Get Queue info net failed! code ==> {req.iSuccess}");
             Logging.Impl.Info($"Get Queue Info net failed!=>retcode:{req.iSuccess}");
             return false;
         }
@@ -299,7 +299,7 @@ namespace CP.MainFrame.Module.Game
                 tId = CenterInfo.Instance.UserId(),
                 iSignalProtocol = 1
             };
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, 1030, 0);
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_FetchRunningGameInfo, 0);
             var req = await cloudgameui.getUserRunningGameAsync(request, null);
             if (0 == req.iSuccess)
             {
@@ -313,7 +313,7 @@ namespace CP.MainFrame.Module.Game
                 }
                 return await _resumeGame(rsp);
             }
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, 1999, GameLifespanEvent.GetErrorCode(1030, 3), "", "", $"Get game info net failed! code ==> {req.iSuccess}");
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_FetchRunningGameInfo, GameLifespanEvent.SubError_NetError), "", "", $"Get game info net failed! code ==> {req.iSuccess}");
             Logging.Impl.Info($"Get Game Info net failed!=>retcode:{req.iSuccess}");
             return false;
         }
@@ -436,11 +436,11 @@ namespace CP.MainFrame.Module.Game
                 if (gameInst == null)
                 {
                     Logging.Impl.Error("Resume Failed! A game is starting!");
-                    TSDBReportHelper.GameLifeSpanStatusReport(gi.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 1, 1020, GameLifespanEvent.GetErrorCode(1020, 4));
+                    TSDBReportHelper.GameLifeSpanStatusReport(gi.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_HasQueueInfo, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_HasQueueInfo, GameLifespanEvent.SubError_ResumeQueueFailed));
                     return false;
                 }
                 
-                TSDBReportHelper.GameLifeSpanStatusReport(gi.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 1, 1020, 0);
+                TSDBReportHelper.GameLifeSpanStatusReport(gi.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_HasQueueInfo, 0);
                 gameInst.ResumeQueue(rsp);
                 return true;
             }
