@@ -248,9 +248,9 @@ namespace CP.MainFrame.Module.Game
                     if ((bPushResult == true) || (cgPack.sCommand != "control"))
                         return;
 
-                    // A payload that fails to decode, or that carries protocol id 999, is never
-                    // matched to a pending request.
-                    if ((protocolPack == null) || (protocolPack.protocolId == 999))
+                    // A payload that fails to decode, or that carries the heartbeat id 999, is
+                    // never matched to a pending request.
+                    if ((protocolPack == null) || (protocolPack.protocolId == (int)ProtocolId.PROTOCOL_COMMAND_HEART))
                         return;
 
                     Logging.Impl.Info($"request id:{cgPack.sRequestId}, protocol id:{protocolPack.protocolId}");

@@ -719,7 +719,7 @@ namespace CP.MainFrame.Module.Game
             Logging.Impl.Info("Get CloudServerInfo......");
 
             var serverInfo = new CloudGameServer();
-            serverInfo.env = MsgServer.AppConfig.test_env ? 1 : 2;
+            serverInfo.env = MsgServer.AppConfig.test_env ? (int)CloudGameEnv.Test : (int)CloudGameEnv.Product;
             serverInfo.version = MsgServer.Instance.m_sAppVersion;
             serverInfo.serverIp = "0.0.0.0";
 
