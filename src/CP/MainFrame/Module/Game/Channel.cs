@@ -82,7 +82,7 @@ namespace CP.MainFrame.Module.Game
             _ws.ClosedEvent += _onWSClosedEvent;
             _ws.ConnectedEvent += _onConnectedEvent;
             _ws.ConnectFailedEvent += _onWSConnectFailedEvent;
-            var cmdQueueTask = new Thread(() =>
+            var cmdQueueThread = new Thread(() =>
             {
                 while (!_cmd_queue.IsCompleted)
                 {
@@ -114,7 +114,7 @@ namespace CP.MainFrame.Module.Game
                     }
                 }
             }) { IsBackground = true };
-            cmdQueueTask.Start();
+            cmdQueueThread.Start();
         }
 
         internal event Action ConnectedEvent;

@@ -240,9 +240,9 @@ namespace CP.MainFrame.Module.Game
             ResumeGame();
         }
 
-        public void Stop(StopReason r, bool bNeedNetReq = true)
+        public void Stop(StopReason reason, bool bNeedNetReq = true)
         {
-            StopGame(r, bNeedNetReq);
+            StopGame(reason, bNeedNetReq);
         }
 
         public void SendProtocolPack(ProtocolId reqProtocolId, ProtocolId rspProtocolId,
@@ -1399,9 +1399,9 @@ namespace CP.MainFrame.Module.Game
             _proxyHeartTimer?.Stop();
         }
 
-        internal void StopGame(StopReason r, bool bNeedNetReq = true)
+        internal void StopGame(StopReason reason, bool bNeedNetReq = true)
         {
-            Logging.Impl.Info($"Stopping Cloud Game! game=>{_info.tShowInfo?.sDesc}, reason=>{r}");
+            Logging.Impl.Info($"Stopping Cloud Game! game=>{_info.tShowInfo?.sDesc}, reason=>{reason}");
 
             _stateMachine.SwitchState(GameState.Stopping);
             _recvPullTimeoutTimer.Stop();
@@ -1485,8 +1485,8 @@ namespace CP.MainFrame.Module.Game
                 tsReportTimer.Elapsed += TsReportTimer_Elapsed;
                 tsReportTimer.Start();
 
-                var task = new Thread(_tsStringThreadHandler) { IsBackground = true };
-                task.Start();
+                var tsStringThread = new Thread(_tsStringThreadHandler) { IsBackground = true };
+                tsStringThread.Start();
             }
             catch { }
         }
@@ -1630,7 +1630,7 @@ namespace CP.MainFrame.Module.Game
             try
             {
                 List<TsReportItem> tmpTSReportCache = null;
-                List<int> tmpList = null;
+                List<int> tmpClientSignalDelay = null;
                 // 获取原有缓存，清除当前缓存
                 lock (objTsLock)
                 {
@@ -1641,7 +1641,7 @@ namespace CP.MainFrame.Module.Game
                     tmpTSReportCache = new List<TsReportItem>(vTsReportCache);
                     vTsReportCache.Clear();
 
-                    tmpList = new List<int>(vClientSignalDelay);
+                    tmpClientSignalDelay = new List<int>(vClientSignalDelay);
                     vClientSignalDelay.Clear();
                 }
 
@@ -1691,16 +1691,16 @@ namespace CP.MainFrame.Module.Game
                     itemAvg.lSignalDelay = itemAvg.lSignalDelay / iClientSignalCount;
                 }
 
-                foreach (var v in tmpList)
+                foreach (var v in tmpClientSignalDelay)
                 {
                     itemMax.lClientSignalDelay = Math.Max(v, itemMax.lClientSignalDelay);
                     itemMin.lClientSignalDelay = Math.Min(v, itemMin.lClientSignalDelay);
                     itemAvg.lClientSignalDelay = itemAvg.lClientSignalDelay + v;
                 }
 
-                if (tmpList.Count > 0)
+                if (tmpClientSignalDelay.Count > 0)
                 {
-                    itemAvg.lClientSignalDelay = itemAvg.lClientSignalDelay / tmpList.Count;
+                    itemAvg.lClientSignalDelay = itemAvg.lClientSignalDelay / tmpClientSignalDelay.Count;
                 }
 
                 _reportTSInfo(itemAvg, itemMax, itemMin);

@@ -264,10 +264,10 @@ namespace CP.MainFrame.Module.Game
             };
             TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_FetchQueueInfo, 0);
 
-            var req = await cloudgameui.getUserCloudGameQueueInfoAsync(request, null);
-            if (0 == req.iSuccess)
+            var result = await cloudgameui.getUserCloudGameQueueInfoAsync(request, null);
+            if (0 == result.iSuccess)
             {
-                var rsp = req.rsp;
+                var rsp = result.rsp;
                 if (rsp == null
                     || string.IsNullOrEmpty(rsp.tCloudGameQueuePushInfo.sGameId)
                     || !(rsp.tCloudGameQueuePushInfo.sZenteRixUA.Contains("pc_hycgpc"))
@@ -283,8 +283,8 @@ namespace CP.MainFrame.Module.Game
                 return await _resumeQueue(rsp);
             }
 
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.SubError_NetError), "", "", $"Get Queue info net failed! code ==> {req.iSuccess}");
-            Logging.Impl.Info($"Get Queue Info net failed!=>retcode:{req.iSuccess}");
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.SubError_NetError), "", "", $"Get Queue info net failed! code ==> {result.iSuccess}");
+            Logging.Impl.Info($"Get Queue Info net failed!=>retcode:{result.iSuccess}");
             return false;
         }
 
@@ -300,10 +300,10 @@ namespace CP.MainFrame.Module.Game
                 iSignalProtocol = 1
             };
             TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_FetchRunningGameInfo, 0);
-            var req = await cloudgameui.getUserRunningGameAsync(request, null);
-            if (0 == req.iSuccess)
+            var result = await cloudgameui.getUserRunningGameAsync(request, null);
+            if (0 == result.iSuccess)
             {
-                var rsp = req.rsp;
+                var rsp = result.rsp;
                 if (rsp == null 
                     || string.IsNullOrEmpty(rsp.sGameId) 
                     || !(rsp.tId.sGuid == CenterInfo.Instance.UserId().sGuid)
@@ -313,8 +313,8 @@ namespace CP.MainFrame.Module.Game
                 }
                 return await _resumeGame(rsp);
             }
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_FetchRunningGameInfo, GameLifespanEvent.SubError_NetError), "", "", $"Get game info net failed! code ==> {req.iSuccess}");
-            Logging.Impl.Info($"Get Game Info net failed!=>retcode:{req.iSuccess}");
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_FetchRunningGameInfo, GameLifespanEvent.SubError_NetError), "", "", $"Get game info net failed! code ==> {result.iSuccess}");
+            Logging.Impl.Info($"Get Game Info net failed!=>retcode:{result.iSuccess}");
             return false;
         }
 

@@ -14,7 +14,7 @@ namespace CP.MainFrame.Module.Game.Interface
         void Enqueue();
         void Start(string queueSession = "");
         void StartReq();
-        void Stop(StopReason r, bool bNeedNetReq = true);
+        void Stop(StopReason reason, bool bNeedNetReq = true);
         void Resume();
         GameInfo GetGameInfo();
         GameTimeStatics GetGameTimeStatics();
