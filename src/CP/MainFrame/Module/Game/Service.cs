@@ -169,8 +169,7 @@ namespace CP.MainFrame.Module.Game
             Logging.Impl.Info($"Starting queue. uid=>{CenterInfo.Instance.UserId().lUid}");
             if (p?.tShowInfo == null)
             {
-                string sMsg = "Start Cloud Game Service Failed. Invalid GameShowInfo!";
-                Logging.Impl.Error(sMsg);
+                Logging.Impl.Error("Start Cloud Game Service Failed. Invalid GameShowInfo!");
                 return;
             }
 
