@@ -445,7 +445,7 @@ namespace CP.MainFrame.Module.Game
         // 游戏事件通知
         private void _onHandleGameEventNotice(byte[] packetBytes)
         {
-            var inputStream = new JceInputStream(packetBytes.ToArray());
+            var inputStream = new JceInputStream(packetBytes);
             var gameEvent = new CloudGamingEvent();
             gameEvent.ReadFrom(inputStream);
 
@@ -858,7 +858,7 @@ namespace CP.MainFrame.Module.Game
         {
             try
             {
-                var inputStream = new JceInputStream(packetBytes.ToArray());
+                var inputStream = new JceInputStream(packetBytes);
                 var cursorInfo = new CloudCursorData();
                 cursorInfo.ReadFrom(inputStream);
                 _playVm._lastCursorVersion = cursorInfo.cloud_version;
