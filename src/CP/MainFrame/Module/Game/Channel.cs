@@ -16,7 +16,6 @@ using CP.MainFrame.Module.Game.Model;
 using CP.MainFrame.Utility;
 using ZenterixFX.Log;
 using System.Threading;
-using System.Resources;
 
 namespace CP.MainFrame.Module.Game
 {
@@ -83,7 +82,7 @@ namespace CP.MainFrame.Module.Game
             _ws.ClosedEvent += _onWSClosedEvent;
             _ws.ConnectedEvent += _onConnectedEvent;
             _ws.ConnectFailedEvent += _onWSConnectFailedEvent;
-            var cmdQueueTask = new Thread(() =>
+            var cmdQueueThread = new Thread(() =>
             {
                 while (!_cmd_queue.IsCompleted)
                 {
@@ -115,7 +114,7 @@ namespace CP.MainFrame.Module.Game
                     }
                 }
             }) { IsBackground = true };
-            cmdQueueTask.Start();
+            cmdQueueThread.Start();
         }
 
         internal event Action ConnectedEvent;
@@ -249,9 +248,9 @@ namespace CP.MainFrame.Module.Game
                     if ((bPushResult == true) || (cgPack.sCommand != "control"))
                         return;
 
-                    // A payload that fails to decode, or that carries protocol id 999, is never
-                    // matched to a pending request.
-                    if ((protocolPack == null) || (protocolPack.protocolId == 999))
+                    // A payload that fails to decode, or that carries the heartbeat id 999, is
+                    // never matched to a pending request.
+                    if ((protocolPack == null) || (protocolPack.protocolId == (int)ProtocolId.PROTOCOL_COMMAND_HEART))
                         return;
 
                     Logging.Impl.Info($"request id:{cgPack.sRequestId}, protocol id:{protocolPack.protocolId}");

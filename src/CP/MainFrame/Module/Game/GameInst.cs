@@ -5,7 +5,6 @@ using CP.MainFrame.Module.Play.ViewModel;
 using CP.MainFrame.Module.Public.Model;
 using CP.MainFrame.Module.Public.Settings;
 using CP.MainFrame.Remote;
-using CP.MainFrame.Taf;
 using CP.MainFrame.Utility;
 using CP.MsgMgr;
 using CP.MsgMgr.Utility;
@@ -28,8 +27,6 @@ using Timer = System.Timers.Timer;
 
 namespace CP.MainFrame.Module.Game
 {
-    using ZENTERIX;
-
     class GameInst : CP.MainFrame.Module.Game.Interface.IGameOpration
     {
         public enum SignalProtocolType
@@ -234,7 +231,7 @@ namespace CP.MainFrame.Module.Game
             bNeedQueuePush = true;
 
             GameStatics.LaunchTime = DateTime.Now.Ticks;
-            TSDBReportHelper.GameLifeSpanStatusReport(_info.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", _info.tShowInfo.recovery, (int)CP.MainFrame.Module.Game.Model.GameLifespanPoint.LAUNCH_STEP, 0, "", "", "");
+            TSDBReportHelper.GameLifeSpanStatusReport(_info.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", _info.tShowInfo.recovery, (int)GameLifespanPoint.LAUNCH_STEP, 0, "", "", "");
             EnqueueREQ();
         }
 
@@ -243,9 +240,9 @@ namespace CP.MainFrame.Module.Game
             ResumeGame();
         }
 
-        public void Stop(StopReason r, bool bNeedNetReq = true)
+        public void Stop(StopReason reason, bool bNeedNetReq = true)
         {
-            StopGame(r, bNeedNetReq);
+            StopGame(reason, bNeedNetReq);
         }
 
         public void SendProtocolPack(ProtocolId reqProtocolId, ProtocolId rspProtocolId,
@@ -448,7 +445,7 @@ namespace CP.MainFrame.Module.Game
         // 游戏事件通知
         private void _onHandleGameEventNotice(byte[] packetBytes)
         {
-            var inputStream = new JceInputStream(packetBytes.ToArray());
+            var inputStream = new JceInputStream(packetBytes);
             var gameEvent = new CloudGamingEvent();
             gameEvent.ReadFrom(inputStream);
 
@@ -722,7 +719,7 @@ namespace CP.MainFrame.Module.Game
             Logging.Impl.Info("Get CloudServerInfo......");
 
             var serverInfo = new CloudGameServer();
-            serverInfo.env = MsgServer.AppConfig.test_env ? 1 : 2;
+            serverInfo.env = MsgServer.AppConfig.test_env ? (int)CloudGameEnv.Test : (int)CloudGameEnv.Product;
             serverInfo.version = MsgServer.Instance.m_sAppVersion;
             serverInfo.serverIp = "0.0.0.0";
 
@@ -861,7 +858,7 @@ namespace CP.MainFrame.Module.Game
         {
             try
             {
-                var inputStream = new JceInputStream(packetBytes.ToArray());
+                var inputStream = new JceInputStream(packetBytes);
                 var cursorInfo = new CloudCursorData();
                 cursorInfo.ReadFrom(inputStream);
                 _playVm._lastCursorVersion = cursorInfo.cloud_version;
@@ -1402,9 +1399,9 @@ namespace CP.MainFrame.Module.Game
             _proxyHeartTimer?.Stop();
         }
 
-        internal void StopGame(StopReason r, bool bNeedNetReq = true)
+        internal void StopGame(StopReason reason, bool bNeedNetReq = true)
         {
-            Logging.Impl.Info($"Stopping Cloud Game! game=>{_info.tShowInfo?.sDesc}, reason=>{r}");
+            Logging.Impl.Info($"Stopping Cloud Game! game=>{_info.tShowInfo?.sDesc}, reason=>{reason}");
 
             _stateMachine.SwitchState(GameState.Stopping);
             _recvPullTimeoutTimer.Stop();
@@ -1488,8 +1485,8 @@ namespace CP.MainFrame.Module.Game
                 tsReportTimer.Elapsed += TsReportTimer_Elapsed;
                 tsReportTimer.Start();
 
-                var task = new Thread(_tsStringThreadHandler) { IsBackground = true };
-                task.Start();
+                var tsStringThread = new Thread(_tsStringThreadHandler) { IsBackground = true };
+                tsStringThread.Start();
             }
             catch { }
         }
@@ -1633,7 +1630,7 @@ namespace CP.MainFrame.Module.Game
             try
             {
                 List<TsReportItem> tmpTSReportCache = null;
-                List<int> tmpList = null;
+                List<int> tmpClientSignalDelay = null;
                 // 获取原有缓存，清除当前缓存
                 lock (objTsLock)
                 {
@@ -1644,7 +1641,7 @@ namespace CP.MainFrame.Module.Game
                     tmpTSReportCache = new List<TsReportItem>(vTsReportCache);
                     vTsReportCache.Clear();
 
-                    tmpList = new List<int>(vClientSignalDelay);
+                    tmpClientSignalDelay = new List<int>(vClientSignalDelay);
                     vClientSignalDelay.Clear();
                 }
 
@@ -1694,16 +1691,16 @@ namespace CP.MainFrame.Module.Game
                     itemAvg.lSignalDelay = itemAvg.lSignalDelay / iClientSignalCount;
                 }
 
-                foreach (var v in tmpList)
+                foreach (var v in tmpClientSignalDelay)
                 {
                     itemMax.lClientSignalDelay = Math.Max(v, itemMax.lClientSignalDelay);
                     itemMin.lClientSignalDelay = Math.Min(v, itemMin.lClientSignalDelay);
                     itemAvg.lClientSignalDelay = itemAvg.lClientSignalDelay + v;
                 }
 
-                if (tmpList.Count > 0)
+                if (tmpClientSignalDelay.Count > 0)
                 {
-                    itemAvg.lClientSignalDelay = itemAvg.lClientSignalDelay / tmpList.Count;
+                    itemAvg.lClientSignalDelay = itemAvg.lClientSignalDelay / tmpClientSignalDelay.Count;
                 }
 
                 _reportTSInfo(itemAvg, itemMax, itemMin);

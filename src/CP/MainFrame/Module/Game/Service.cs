@@ -169,8 +169,7 @@ namespace CP.MainFrame.Module.Game
             Logging.Impl.Info($"Starting queue. uid=>{CenterInfo.Instance.UserId().lUid}");
             if (p?.tShowInfo == null)
             {
-                string sMsg = "Start Cloud Game Service Failed. Invalid GameShowInfo!";
-                Logging.Impl.Error(sMsg);
+                Logging.Impl.Error("Start Cloud Game Service Failed. Invalid GameShowInfo!");
                 return;
             }
 
@@ -262,12 +261,12 @@ namespace CP.MainFrame.Module.Game
                 tId = CenterInfo.Instance.UserId(),
                 lUid = CenterInfo.Instance.UserId().lUid
             };
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, 1010, 0);
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_FetchQueueInfo, 0);
 
-            var req = await cloudgameui.getUserCloudGameQueueInfoAsync(request, null);
-            if (0 == req.iSuccess)
+            var result = await cloudgameui.getUserCloudGameQueueInfoAsync(request, null);
+            if (0 == result.iSuccess)
             {
-                var rsp = req.rsp;
+                var rsp = result.rsp;
                 if (rsp == null
                     || string.IsNullOrEmpty(rsp.tCloudGameQueuePushInfo.sGameId)
                     || !(rsp.tCloudGameQueuePushInfo.sZenteRixUA.Contains("pc_hycgpc"))
@@ -276,15 +275,15 @@ namespace CP.MainFrame.Module.Game
                     return false;
                 }
                 ZENTERIX.CloudGameQueuePushInfo qInfo = rsp.tCloudGameQueuePushInfo;
-                if (!(qInfo.iStatus == 2 || qInfo.iStatus == 1))
+                if (!(qInfo.iStatus == (int)ZENTERIX.GameQueueState.InQueue || qInfo.iStatus == (int)ZENTERIX.GameQueueState.Normal))
                 {
                     return false;
                 }
                 return await _resumeQueue(rsp);
             }
 
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, 1999, GameLifespanEvent.GetErrorCode(1999, 3), "", "", $"Get Queue info net failed! code ==> {req.iSuccess}");
-            Logging.Impl.Info($"Get Queue Info net failed!=>retcode:{req.iSuccess}");
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.SubError_NetError), "", "", $"Get Queue info net failed! code ==> {result.iSuccess}");
+            Logging.Impl.Info($"Get Queue Info net failed!=>retcode:{result.iSuccess}");
             return false;
         }
 
@@ -299,11 +298,11 @@ namespace CP.MainFrame.Module.Game
                 tId = CenterInfo.Instance.UserId(),
                 iSignalProtocol = 1
             };
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, 1030, 0);
-            var req = await cloudgameui.getUserRunningGameAsync(request, null);
-            if (0 == req.iSuccess)
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_FetchRunningGameInfo, 0);
+            var result = await cloudgameui.getUserRunningGameAsync(request, null);
+            if (0 == result.iSuccess)
             {
-                var rsp = req.rsp;
+                var rsp = result.rsp;
                 if (rsp == null 
                     || string.IsNullOrEmpty(rsp.sGameId) 
                     || !(rsp.tId.sGuid == CenterInfo.Instance.UserId().sGuid)
@@ -313,8 +312,8 @@ namespace CP.MainFrame.Module.Game
                 }
                 return await _resumeGame(rsp);
             }
-            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, 1999, GameLifespanEvent.GetErrorCode(1030, 3), "", "", $"Get game info net failed! code ==> {req.iSuccess}");
-            Logging.Impl.Info($"Get Game Info net failed!=>retcode:{req.iSuccess}");
+            TSDBReportHelper.GameLifeSpanStatusReport("", GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_QueueError, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_FetchRunningGameInfo, GameLifespanEvent.SubError_NetError), "", "", $"Get game info net failed! code ==> {result.iSuccess}");
+            Logging.Impl.Info($"Get Game Info net failed!=>retcode:{result.iSuccess}");
             return false;
         }
 
@@ -436,11 +435,11 @@ namespace CP.MainFrame.Module.Game
                 if (gameInst == null)
                 {
                     Logging.Impl.Error("Resume Failed! A game is starting!");
-                    TSDBReportHelper.GameLifeSpanStatusReport(gi.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 1, 1020, GameLifespanEvent.GetErrorCode(1020, 4));
+                    TSDBReportHelper.GameLifeSpanStatusReport(gi.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_HasQueueInfo, GameLifespanEvent.GetErrorCode(GameLifespanEvent.EventKey_HasQueueInfo, GameLifespanEvent.SubError_ResumeQueueFailed));
                     return false;
                 }
                 
-                TSDBReportHelper.GameLifeSpanStatusReport(gi.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 1, 1020, 0);
+                TSDBReportHelper.GameLifeSpanStatusReport(gi.tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 1, GameLifespanEvent.EventKey_HasQueueInfo, 0);
                 gameInst.ResumeQueue(rsp);
                 return true;
             }
