@@ -5,7 +5,7 @@ using CP.MainFrame.Module.Hall.ViewModel;
 namespace CP.MainFrame.Module.Hall
 {
   /// <summary>
-  /// QueueMinicard.xaml 的交互逻辑
+  /// QueueMiniCard.xaml 的交互逻辑
   /// </summary>
   public partial class QueueMiniCard : UserControl
   {
