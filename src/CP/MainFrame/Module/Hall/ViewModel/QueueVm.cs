@@ -103,7 +103,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                 queue_success_entergame_time = $"{System.DateTime.Now:yyyy-MM-dd HH:mm:ss}"
             };
             HiiseeReport.SendWithParams("usr/click/queue_success_entergame/queue_popup", rr, "排队成功弹窗点击进入游戏");
-            TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, 1100, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
+            TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_QueueFinishAndStartGame, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
             _op.Dequeue();
             _op.Start(session);
         }
@@ -139,8 +139,8 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                     HiiseeReport.SendWithParams("sys/pagehide/queue_success_timeout/queue_popup", rr, "排队成功弹窗超时");
                     _op.Dequeue();
                     _op.Stop(StopReason.QueueFinishTimeout, true);
-                    TSDBReportHelper.GameFlowResultReport(10002, _op.GetGameInfo().tShowInfo.sGameId);
-                    TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo().tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 0, 1110, 0, "", "", "");
+                    TSDBReportHelper.GameFlowResultReport((int)GameFlowResult.USER_QUEUE_FINISH_TIMEOUT, _op.GetGameInfo().tShowInfo.sGameId);
+                    TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo().tShowInfo.sGameId, GameLifespanEvent.sSessionId, "", 0, GameLifespanEvent.EventKey_QueueFinishButTimeout, 0, "", "", "");
                     
                     DispatcherHelper.InvokeOnUIAsync((() =>
                     {
@@ -226,12 +226,12 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                 };
 
                 HiiseeReport.SendWithParams("usr/click/queueout_confirm/queueout_confirm_popup", rr, "用户确认退出排队");
-                TSDBReportHelper.GameFlowResultReport(20003, _op.GetGameInfo().tShowInfo.sGameId);
-                TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, 1080, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
+                TSDBReportHelper.GameFlowResultReport((int)GameFlowResult.USER_CANCEL_QUEUE, _op.GetGameInfo().tShowInfo.sGameId);
+                TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_CancelQueueing, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
             }
             else
             {//自动取消
-                TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, 1120, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
+                TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_QueueFinishButCancelGame, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
             }
             _op.Dequeue();
             _op.Stop(StopReason.UserCanceledQueue, true);
@@ -257,7 +257,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
             };
             HiiseeReport.SendWithParams("usr/click/queue_success_quitconfirm/queue_success_quitconfirm_popup", rr, "排队成功但确认放弃进入游戏");
             _op.Stop(StopReason.QueueFinishCancel,true);
-            TSDBReportHelper.GameFlowResultReport(10001, _op.GetGameInfo().tShowInfo.sGameId);
+            TSDBReportHelper.GameFlowResultReport((int)GameFlowResult.USER_QUEUE_FINISH_CANCEL, _op.GetGameInfo().tShowInfo.sGameId);
         }
         #endregion
         #region 卡片显示
@@ -287,9 +287,9 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                 HiiseeReport.SendWithParams("sys/pageshow/queue_success/queue_popup", rr, "用户显示排队成功弹窗");
 
                 var qt = _op.GetGameTimeStatics().QueueEndTime - _op.GetGameTimeStatics().LaunchTime;
-                long queueReportTime = qt / 10000;
+                long queueReportTime = qt / TimeSpan.TicksPerMillisecond;
 
-                TSDBReportHelper.GameLaunchTimeReport(_op.GetGameInfo().tShowInfo.sGameId, _op.GetGameInfo().tRunInfo.RoomId, "queue_time", queueReportTime, 1);
+                TSDBReportHelper.GameLaunchTimeReport(_op.GetGameInfo().tShowInfo.sGameId, _op.GetGameInfo().tRunInfo.RoomId, "queue_time", queueReportTime, (int)GameLifespanPoint.LAUNCH_STEP_1_ENQUEUE);
                 Application.Current.Dispatcher.InvokeAsync((() =>
                 {//弹出游戏窗口横放大厅，然后又退出到后台
                     Application.Current.MainWindow.Show();

@@ -57,7 +57,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
             // instead of throwing.
             _op.Stop(StopReason.UserCanceledResumeGame, true);
             TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId,
-                _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, 1041, 0, _op.GetGameInfo()?.tRunInfo.RoomId,
+                _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_CancelRunningGame, 0, _op.GetGameInfo()?.tRunInfo.RoomId,
                 _op.GetGameInfo()?.tRunInfo.GameIp, "");
         }
         /// <summary>
@@ -86,7 +86,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
         public void ResumeGame()
         {
             _op.Resume();
-            TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, 1040, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
+            TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_JoinRunningGame, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
         }
         /// <summary>
         /// 每次收到启动游戏回包后ui更新提示文本，如果启动成功就关闭弹窗
@@ -114,7 +114,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
             // 启动游戏中取消游戏需要给到游戏状态机，取消启动过程并回到待启动游戏状态
             _op.Stop(StopReason.UserCanceled,true);
             // Sends flow result 20001 after the stop. The method always returns true.
-            TSDBReportHelper.GameFlowResultReport(20001, _op.GetGameInfo().tShowInfo.sGameId);
+            TSDBReportHelper.GameFlowResultReport((int)GameFlowResult.USER_CANCEL_START, _op.GetGameInfo().tShowInfo.sGameId);
             return true;
         }
 
