@@ -58,14 +58,12 @@ namespace CP.MainFrame.Module.Hall
                         return;
                     }
 
-                    var uri = showInfo.sUri;
-
                     var gameShowInfo = new GameShowInfo
                     {
                         sGame = showInfo.sGame,
                         sGameId = showInfo.sGameId,
                         sDesc = showInfo.sDesc,
-                        sUri = uri,
+                        sUri = showInfo.sUri,
                         iTrialType = showInfo.iTrialType,
                         iCodeRateType = showInfo.iCodeRateType,
                     };

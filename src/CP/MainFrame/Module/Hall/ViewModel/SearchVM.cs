@@ -616,8 +616,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
         {
             try
             {
-                var gameInfo = await CloudGameBaseInfoHelper.getCloudGameBaseInfo(sGameID);
-                var info = gameInfo;
+                var info = await CloudGameBaseInfoHelper.getCloudGameBaseInfo(sGameID);
                 UIDispatcher.Instance.PostMessage(new InitCurInfo
                 {
                     info = new Game.Model.GameInfo
