@@ -92,7 +92,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
         internal void StartGame(string session)
         {
             CurrentSession = session;
-            var rr = new QueueEnterGameRC()
+            var reportItem = new QueueEnterGameRC()
             {
                 uid= $"{CenterInfo.Instance.UserId().lUid}",
                 game_id = _op.GetGameInfo().tShowInfo.sGameId,
@@ -102,7 +102,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                 session_id = CurrentSession,
                 queue_success_entergame_time = $"{System.DateTime.Now:yyyy-MM-dd HH:mm:ss}"
             };
-            HiiseeReport.SendWithParams("usr/click/queue_success_entergame/queue_popup", rr, "排队成功弹窗点击进入游戏");
+            HiiseeReport.SendWithParams("usr/click/queue_success_entergame/queue_popup", reportItem, "排队成功弹窗点击进入游戏");
             TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_QueueFinishAndStartGame, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
             _op.Dequeue();
             _op.Start(session);
@@ -125,7 +125,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                 if (_enterPopup != null)
                 {
                     //掉线处理
-                    var rr = new QSTQueuePopupRC()
+                    var reportItem = new QSTQueuePopupRC()
                     {
                         uid= $"{CenterInfo.Instance.UserId().lUid}",
                         game_id = _op.GetGameInfo().tShowInfo.sGameId,
@@ -136,7 +136,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                         queue_success_timeout_time = $"{System.DateTime.Now:yyyy-MM-dd HH:mm:ss}"
                     };
 
-                    HiiseeReport.SendWithParams("sys/pagehide/queue_success_timeout/queue_popup", rr, "排队成功弹窗超时");
+                    HiiseeReport.SendWithParams("sys/pagehide/queue_success_timeout/queue_popup", reportItem, "排队成功弹窗超时");
                     _op.Dequeue();
                     _op.Stop(StopReason.QueueFinishTimeout, true);
                     TSDBReportHelper.GameFlowResultReport((int)GameFlowResult.USER_QUEUE_FINISH_TIMEOUT, _op.GetGameInfo().tShowInfo.sGameId);
@@ -214,7 +214,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
         {
             if (bManual)
             {//手动取消发送用户确认放弃排队请求到后台
-                var rr = new QueueOutRC()
+                var reportItem = new QueueOutRC()
                 {
                     uid= $"{CenterInfo.Instance.UserId().lUid}",
                     game_id = _op.GetGameInfo().tShowInfo.sGameId,
@@ -225,7 +225,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                     queueout_confirm_time = $"{System.DateTime.Now:yyyy-MM-dd HH:mm:ss}"
                 };
 
-                HiiseeReport.SendWithParams("usr/click/queueout_confirm/queueout_confirm_popup", rr, "用户确认退出排队");
+                HiiseeReport.SendWithParams("usr/click/queueout_confirm/queueout_confirm_popup", reportItem, "用户确认退出排队");
                 TSDBReportHelper.GameFlowResultReport((int)GameFlowResult.USER_CANCEL_QUEUE, _op.GetGameInfo().tShowInfo.sGameId);
                 TSDBReportHelper.GameLifeSpanStatusReport(_op.GetGameInfo()?.tShowInfo.sGameId, _op.GetGameInfo()?.tShowInfo.sSessionId, _op.GetGameInfo()?.tRunInfo.ServerIp, _op.GetGameInfo()?.tShowInfo.recovery ?? 0, GameLifespanEvent.EventKey_CancelQueueing, 0, _op.GetGameInfo()?.tRunInfo.RoomId, _op.GetGameInfo()?.tRunInfo.GameIp, "");
             }
@@ -245,7 +245,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
         /// </summary>
         public void StopGame()
         {
-            var rr = new QueueSuccessRC()
+            var reportItem = new QueueSuccessRC()
             {
                 uid= $"{CenterInfo.Instance.UserId().lUid}",
                 game_id = _op.GetGameInfo().tShowInfo.sGameId,
@@ -255,7 +255,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                 session_id = CurrentSession,
                 queue_success_quitconfirm_time = $"{System.DateTime.Now:yyyy-MM-dd HH:mm:ss}"
             };
-            HiiseeReport.SendWithParams("usr/click/queue_success_quitconfirm/queue_success_quitconfirm_popup", rr, "排队成功但确认放弃进入游戏");
+            HiiseeReport.SendWithParams("usr/click/queue_success_quitconfirm/queue_success_quitconfirm_popup", reportItem, "排队成功但确认放弃进入游戏");
             _op.Stop(StopReason.QueueFinishCancel,true);
             TSDBReportHelper.GameFlowResultReport((int)GameFlowResult.USER_QUEUE_FINISH_CANCEL, _op.GetGameInfo().tShowInfo.sGameId);
         }
@@ -274,7 +274,7 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                     return;
                 }
                 CurrentSession = session;
-                var rr = new QSQueuePopupRC()
+                var reportItem = new QSQueuePopupRC()
                 {
                     uid= $"{CenterInfo.Instance.UserId().lUid}",
                     game_id = _op.GetGameInfo().tShowInfo.sGameId,
@@ -284,10 +284,10 @@ namespace CP.MainFrame.Module.Hall.ViewModel
                     session_id = CurrentSession,
                     queue_success_time = $"{System.DateTime.Now:yyyy-MM-dd HH:mm:ss}"
                 };
-                HiiseeReport.SendWithParams("sys/pageshow/queue_success/queue_popup", rr, "用户显示排队成功弹窗");
+                HiiseeReport.SendWithParams("sys/pageshow/queue_success/queue_popup", reportItem, "用户显示排队成功弹窗");
 
-                var qt = _op.GetGameTimeStatics().QueueEndTime - _op.GetGameTimeStatics().LaunchTime;
-                long queueReportTime = qt / TimeSpan.TicksPerMillisecond;
+                var queueTicks = _op.GetGameTimeStatics().QueueEndTime - _op.GetGameTimeStatics().LaunchTime;
+                long queueReportTime = queueTicks / TimeSpan.TicksPerMillisecond;
 
                 TSDBReportHelper.GameLaunchTimeReport(_op.GetGameInfo().tShowInfo.sGameId, _op.GetGameInfo().tRunInfo.RoomId, "queue_time", queueReportTime, (int)GameLifespanPoint.LAUNCH_STEP_1_ENQUEUE);
                 Application.Current.Dispatcher.InvokeAsync((() =>
